@@ -424,9 +424,8 @@ public class ControllerResourse : Photon.MonoBehaviour
             print(ArrName[j]);
             TextNickName[j].text = ArrName[j];
 
-            if (j<Players.Length)
             {
-                if(Players[j].GetComponent<PhotonView>().isMine)
+                if(ArrView[j] == GetComponent<ControllerHero>().Player.GetComponent<PhotonView>().viewID)
                 {
                     TextNickName[j].color = Color.green;
                     OnAddGoldEndGame(j);
@@ -1007,7 +1006,7 @@ public class ControllerResourse : Photon.MonoBehaviour
             }
         }
 
-        if (points >= 5000 && ObscuredPrefs.HasKey("ParentCreateClan"))
+        if (points >= 5000 && !ObscuredPrefs.HasKey("ParentCreateClan"))
         {
             ParentCreateClan.SetActive(true);
             ObscuredPrefs.SetInt("ParentCreateClan", 1);

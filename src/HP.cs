@@ -392,7 +392,13 @@ public class HP : Photon.MonoBehaviour
         if (GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Player.GetComponent<HP>()._HP - _damage <= 0)
         {
             int KolGold = Random.Range(2, 5);
-            photonView.RPC("OnRPCGold", PhotonTargets.All, owneridEnemy, KolGold);
+            foreach (GameObject killer in GameObject.FindGameObjectsWithTag("PlayerGame"))
+            {
+                if (killer.GetComponent<PhotonView>().ownerId == owneridEnemy)
+                {
+                    killer.GetComponent<PhotonView>().RPC("OnRPCGold", killer.GetComponent<PhotonView>().owner, KolGold);
+                }
+            }
             if (Application.systemLanguage == SystemLanguage.Russian)
             {
                 OnRPCKill("'" + _namePlayer + "' УБИЛ '" + PhotonNetwork.playerName + "'");

@@ -122,8 +122,9 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            if (typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) && !(transform is RectTransform))
+            if ((type == typeof(RectTransform) || typeof(EventSystems.UIBehaviour).IsAssignableFrom(type)) && !(transform is RectTransform))
                 transform.BecomeRect();
+            if (type == typeof(RectTransform)) return transform;
             Component c = (Component)Activator.CreateInstance(type);
             Attach(c);
             Engine.ComponentAdded(c);
