@@ -70,7 +70,7 @@ public static class PhotonNetwork
             PhotonCloud.Enter(created);
             PhotonCloud.Callback("OnCreatedRoom");
             PhotonCloud.Callback("OnJoinedRoom");
-        });
+        }, 2); // the master server hands the client on to the game server, which makes or joins the room
         return true;
     }
 
@@ -90,7 +90,7 @@ public static class PhotonNetwork
             PhotonCloud.Enter(target);
             PhotonCloud.Callback("OnJoinedRoom");
             if (automaticallySyncScene && target.level != null) UnityEngine.SceneManagement.SceneManager.LoadScene(target.level);
-        });
+        }, 2); // as CreateRoom: the master server, then the game server
         return true;
     }
 
@@ -179,7 +179,8 @@ public static class PhotonCloud
 
     // ---- the network ----
 
-    internal static void Later(Action answer) { queue.Add(new KeyValuePair<int, Action>(Engine.FrameCount, answer)); }
+    // Answered at the end of the next frame, or of a later one for a request that takes more round trips.
+    internal static void Later(Action answer, int frames = 1) { queue.Add(new KeyValuePair<int, Action>(Engine.FrameCount + frames - 1, answer)); }
 
     static void Pump()
     {
