@@ -121,6 +121,8 @@ public class Menu : Photon.MonoBehaviour
 
         if (www.text != string.Empty)
         {
+            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Gold", System.Convert.ToInt32(www.text));
+
             TextGold.text = string.Empty + CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Gold");
         }
     }
