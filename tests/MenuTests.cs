@@ -223,12 +223,13 @@ public class MenuTests
         PhotonCloud.SeedRoom("Full", 2, "Mars", true, "a", "b");
         Worker.OnStartGame(1);
         Listed();
+        PhotonCloud.SeedRoom("Late", 12, "Moon", true, "c");
         Shop.OnConnectRoom(Label(name));
         Engine.Run(0.5f);
         Assert.Equal("MenuMoo", Engine.ActiveScene);
         Assert.StartsWith("Error: Can't join room (full or unknown room name). ", Worker.ErrorDialog);
         Assert.False(Loading);
-        Assert.Equal(new[] { "Full" }, Listed().Keys);
+        Assert.Equal(new[] { "Full", "Late" }, Listed().Keys.OrderBy(k => k));
         Play.NoErrors();
     }
 
