@@ -1134,6 +1134,7 @@ public class ControllerResourse : Photon.MonoBehaviour
             if (age == 20)
             {
                 _zaborIcon.SetActive(true);
+                _doorIcon.SetActive(true);
                 ImageIconAddZabDoor.SetActive(true);
             }
 
@@ -1230,6 +1231,7 @@ public class ControllerResourse : Photon.MonoBehaviour
             BlockTower.SetActive(false);
             BlockFarm.SetActive(false);
             BlockZabor.SetActive(false);
+            BlockDoor.SetActive(false);
             BlockBonFire.SetActive(false);
 
             int CountChild = PanelInformItem.gameObject.transform.childCount;
@@ -2116,6 +2118,7 @@ public class ControllerResourse : Photon.MonoBehaviour
                 BlockTower.SetActive(false);
                 BlockFarm.SetActive(false);
                 BlockZabor.SetActive(false);
+                BlockDoor.SetActive(false);
                 BlockBonFire.SetActive(false);
 
                 if (TypeAxe == 0 && gameObject.GetComponent<ControllerHero>().typeGun == 0)
