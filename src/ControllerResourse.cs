@@ -706,7 +706,7 @@ public class ControllerResourse : Photon.MonoBehaviour
             PlayerID[j + 1] = 0;
         }
 
-        GameObject[] PlayerGame = GameObject.FindGameObjectsWithTag("PlayerGame");
+        GameObject[] PlayerGame = Array.FindAll(GameObject.FindGameObjectsWithTag("PlayerGame"), p => p.GetComponent<PhotonView>().owner != null);
         for (int i = 0; i < PlayerGame.Length; i++)
         {
             PhotonView _PhotonView = PlayerGame[i].GetComponent<PhotonView>();
@@ -2508,7 +2508,7 @@ public class ControllerResourse : Photon.MonoBehaviour
                 print("Игроков: " + GameObject.FindGameObjectsWithTag("PlayerGame").Length);
                 foreach (GameObject PlayerTower in GameObject.FindGameObjectsWithTag("PlayerGame"))
                 {
-                    if (PlayerTower.GetComponent<HP>().gameObject.GetComponent<PhotonView>().owner.ID == PhotonNetwork.playerList[i].ID)
+                    if (PlayerTower.GetComponent<HP>().gameObject.GetComponent<PhotonView>().ownerId == PhotonNetwork.playerList[i].ID)
                     {
                         if (ObscuredPrefs.GetString("I_Admin_Clane") == "Admin")
                         {
