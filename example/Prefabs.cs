@@ -238,7 +238,6 @@ public static partial class Game
             hp.BlockZabor = Preview("ZaborPrefab", head.transform);
             hp.BlockBonFire = Preview("BonFirePrefab", head.transform);
             hp.PrefabBot = prefab["Bot"];
-            hp.ClanName = "";
 
             GameObject bar = Obj("HpBar", p.transform);
             bar.AddComponent<PhotonView>();

@@ -126,6 +126,9 @@ namespace UnityEngine
                 transform.BecomeRect();
             if (type == typeof(RectTransform)) return transform;
             Component c = (Component)Activator.CreateInstance(type);
+            // A scene or prefab file keeps a public string field as "", never null.
+            foreach (System.Reflection.FieldInfo f in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+                if (f.FieldType == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
             Attach(c);
             Engine.ComponentAdded(c);
             return c;
