@@ -433,7 +433,7 @@ public class HP : Photon.MonoBehaviour
                 GameObject[] findPlayer = GameObject.FindGameObjectsWithTag("PlayerGame");
                 foreach (GameObject lll in findPlayer)
                 {
-                    if (lll.GetComponent<PhotonView>().ownerId == ownerid)
+                    if (lll.GetComponent<PhotonView>().ownerId == owneridEnemy)
                     {
                         lll.GetComponent<PhotonView>().RPC("OnRPCGold", lll.GetComponent<PhotonView>().owner, 5);
                         break;
