@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AppodealAds.Unity.Api;
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
@@ -157,6 +158,130 @@ public class WorldTests
         Play.Until(() => PlayerPrefs.GetInt("Gold") == gold + 5);
         Assert.Equal(gold + 5, Game.Server.Gold(Play.Device));
         Assert.Equal(3, Appodeal.Shown.Count(t => t == Appodeal.REWARDED_VIDEO));
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void BlocksWearDownAndGoSpikesHurtOthersNotClanTowersShootIntrudersWallsJoin()
+    {
+        ControllerResourse res = Play.Match();
+        GameObject bob = Play.Other("Bob", new Vector3(5, 5, 0));
+        Engine.Run(0.5f);
+        PhotonPlayer b = bob.GetComponent<PhotonView>().owner;
+
+        // A block loses 1 to a blow, 2 to an arrow, 40 to a zombie's bite, and goes at 0 with an effect.
+        GameObject block = Place("Wood");
+        HPAndDamage hp = block.GetComponent<HPAndDamage>();
+        Play.Hero.OnUse();
+        Play.Swing(block);
+        Assert.Equal(14, hp.Hp);
+        Game.Trigger(PhotonNetwork.Instantiate("Strela", new Vector3(50, 50, 0), Quaternion.identity, 0), block);
+        Assert.Equal(12, hp.Hp);
+        Play.Hero.TimeNight = Play.Hero.RandomNight;
+        Engine.Frame();
+        Vector3 at = block.transform.position;
+        Game.Collide(Play.Hero.Zombie1, block);
+        Engine.Run(3.9f);
+        Assert.Equal(12, hp.Hp);
+        Engine.Run(0.2f);
+        Assert.True(block == null);
+        GameObject effect;
+        while ((effect = GameObject.Find("Effect")) != null && effect.transform.position != at) effect.name = "Seen";
+        Assert.NotNull(effect);
+
+        // Spikes hurt other players, not their owner, nor the local player's clan.
+        GameObject star = Place("Star");
+        float mine = Play.Hp._HP;
+        Game.Collide(star, bob, "OnCollisionStay2D");
+        Game.Collide(star, Play.Player, "OnCollisionStay2D");
+        Assert.Equal(98f, bob.GetComponent<HP>()._HP);
+        Assert.Equal(mine, Play.Hp._HP);
+        ObscuredPrefs.SetString("MyNameClan", "Wolves");
+        GameObject spikes = PhotonCloud.InstantiateAs(b, "StoneMine", Vector3.zero, Quaternion.identity);
+        foreach (string clan in new[] { "Wolves", "Bears" })
+        {
+            PhotonCloud.Deliver(b, spikes.GetComponent<PhotonView>(), "OnRPCNameClan", clan, b.ID);
+            Game.Collide(spikes, Play.Player, "OnCollisionStay2D");
+        }
+        Assert.Equal(mine - 2, Play.Hp._HP);
+
+        // A tower shoots four arrows each 2.5 s at bots and other players in range, never at its owner.
+        GameObject top = Place("Tower", "Tower").transform.GetChild(0).gameObject;
+        Assert.Equal(PhotonCloud.Local.ID, top.GetComponent<Tower>().IDowner);
+        Stay(top, Play.Player, 3);
+        Assert.Equal(0, Arrows());
+        GameObject bot = GameObject.FindWithTag("PlayerBot");
+        Stay(top, bot, 2.4f);
+        Assert.Equal(0, Arrows());
+        Stay(top, bot, 0.2f);
+        Assert.Equal(4, Arrows());
+        Engine.Run(2);
+        GameObject his = PhotonCloud.InstantiateAs(b, "TowerBlock", Vector3.zero, Quaternion.identity).transform.GetChild(0).gameObject;
+        PhotonCloud.Deserialize(his.GetComponent<PhotonView>(), new object[] { b.ID });
+        Stay(his, Play.Player, 2.6f);
+        Assert.Equal(4, Arrows());
+
+        // A wall piece joins a neighbouring block, not its own.
+        GameObject joint = Place("Zabor").transform.GetChild(0).gameObject;
+        Zabor wall = joint.GetComponent<Zabor>();
+        Game.Trigger(joint, wall.MyParentBlock, "OnTriggerStay2D");
+        Assert.False(wall.EnableBlock.activeSelf);
+        Game.Trigger(joint, star, "OnTriggerStay2D");
+        Engine.Frame();
+        Assert.True(wall.EnableBlock.activeSelf);
+        Assert.True(joint.GetComponent<Zabor>() == null);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void MillsFarmsAndBonfiresProduceHpDrainsWaterSlowsArmourRegrows()
+    {
+        ControllerResourse res = Play.Match();
+        HP hp = Play.Hp;
+        Place("Melnic");
+        int points = res.points;
+        Engine.Run(3.1f);
+        Assert.Equal(points + 3, res.points);
+        res.age = 17;
+        res.countAge = 51;
+        Engine.Frame();
+        points = res.points;
+        Engine.Run(3.1f);
+        Assert.Equal(points + 6, res.points);
+
+        GameObject farm = Place("Pets");
+        Engine.Frame();
+        Assert.Equal(1, Enumerable.Range(0, 3).Count(i => farm.transform.GetChild(i).gameObject.activeSelf));
+        int food = res.food;
+        Engine.Run(10.05f);
+        Assert.Equal(food + 2, res.food);
+
+        hp._HP = 50;
+        Engine.Run(15, 0.1f);
+        Assert.Equal(49f, hp._HP, 2);
+        GameObject fire = Place("BonFire", "BonFire");
+        Game.Trigger(Play.Player, fire);
+        Engine.Run(10, 0.1f);
+        Assert.Equal(49 + 15 - 10 / 15f, hp._HP, 2);
+        Game.Trigger(Play.Player, fire, "OnTriggerExit2D");
+        Engine.Run(164, 0.1f);
+        Assert.False(fire == null);
+        Engine.Run(6.1f, 0.1f);
+        Assert.True(fire == null);
+
+        GameObject water = GameObject.FindWithTag("WaterStopping");
+        Game.Trigger(Play.Player, water);
+        Assert.Equal(0.00055f, Play.Hero.speed);
+        Game.Trigger(Play.Player, water, "OnTriggerExit2D");
+        Assert.Equal(0.001f, Play.Hero.speed);
+
+        res.age = 13;
+        res.countAge = 51;
+        Engine.Frame();
+        Assert.Equal(100, hp.Armor);
+        hp.Armor = 50;
+        Engine.Run(10.05f);
+        Assert.Equal(55, hp.Armor);
         Play.NoErrors();
     }
 }
