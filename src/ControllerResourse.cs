@@ -790,7 +790,7 @@ public class ControllerResourse : Photon.MonoBehaviour
                 TextTable[j].color = Color.green;
                 TextTableScores[j].color = Color.green;
             }
-            if (point[j] < 999 && names[j] != "")
+            if (point[j] <= 999 && names[j] != "")
             {
                 TextTable[j].text = names[j];
                 TextTableScores[j].text = "" + point[j];
@@ -923,7 +923,7 @@ public class ControllerResourse : Photon.MonoBehaviour
                 TextTable[j].color = Color.green;
                 TextTableScores[j].color = Color.green;
             }
-            if (point[j] < 999 && names[j] != "")
+            if (point[j] <= 999 && names[j] != "")
             {
                 TextTable[j].text = names[j];
                 TextTableScores[j].text = "" + point[j];

@@ -1,7 +1,6 @@
 // The match's world: fights, video rewards, blocks and towers, production, day and night, bots, leaderboard.
 using System;
 using System.Linq;
-using System.Text.RegularExpressions;
 using AppodealAds.Unity.Api;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
@@ -14,7 +13,7 @@ public class WorldTests
     {
         Play.Hero._Animator.Play("UdarYes");
         Engine.Frame();
-        Game.Trigger(Play.Res.TypeAxe == 0 ? Play.Res.Axe1 : Play.Res.Axe2, target);
+        Game.Trigger(Play.Res.Axe1, target);
         Play.Hero._Animator.Play("UdarNo");
         Engine.Frame();
     }
@@ -164,7 +163,7 @@ public class WorldTests
     [Fact]
     public void BlocksWearDownAndGoSpikesHurtOthersNotClanTowersShootIntrudersWallsJoin()
     {
-        ControllerResourse res = Play.Match();
+        Play.Match();
         GameObject bob = Play.Other("Bob", new Vector3(5, 5, 0));
         Engine.Run(0.5f);
         PhotonPlayer b = bob.GetComponent<PhotonView>().owner;
@@ -282,6 +281,191 @@ public class WorldTests
         hp.Armor = 50;
         Engine.Run(10.05f);
         Assert.Equal(55, hp.Armor);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void NightBringsThreeZombiesThatPatrolChaseHurtChewAndPayWhenKilledAndDayTakesThemAway()
+    {
+        ControllerResourse res = Play.Match();
+        ControllerHero hero = Play.Hero;
+        hero.TimeNight = hero.RandomNight;
+        Engine.Frame();
+        Assert.Equal(1, hero.ModeTime);
+        Assert.True(hero.ImageNight.activeSelf);
+        Assert.Equal(3, Zombies());
+
+        // Patrol, then chase the player who comes near and hurt him on touch.
+        GameObject z = hero.Zombie1;
+        Vector3 start = z.transform.position;
+        Engine.Run(1);
+        Assert.NotEqual(start, z.transform.position);
+        Play.Player.transform.position = z.transform.position + new Vector3(5, 0, 0);
+        Game.Trigger(z, Play.Player);
+        Engine.Run(2);
+        Assert.True(Vector2.Distance(z.transform.position, Play.Player.transform.position) < 4.5f);
+        float hp = Play.Hp._HP;
+        Game.Collide(z.transform.GetChild(0).gameObject, Play.Player, "OnCollisionStay2D");
+        Assert.Equal(hp - 2, Play.Hp._HP);
+
+        // A zombie chews a block away.
+        GameObject block = Place("Wood");
+        Game.Collide(hero.Zombie2, block);
+        Engine.Run(4.1f);
+        Assert.True(block == null);
+
+        // The axe's killing blow pays 2 gold; entering a dead zombie scores 10.
+        int gold = Game.Server.Gold(Play.Device);
+        GameObject body = hero.Zombie3.transform.GetChild(0).gameObject;
+        body.GetComponent<HPAndDamageZOMBIE>().Hp = 1;
+        hero.OnUse();
+        hero._Animator.Play("UdarYes");
+        Engine.Frame();
+        Game.Trigger(res.Axe1, body, "OnTriggerStay2D");
+        Game.Trigger(res.Axe1, body);
+        Engine.Frame();
+        Assert.True(hero.Zombie3 == null);
+        Assert.Equal(10, PlayerPrefs.GetInt("ScoreP"));
+        Play.Until(() => Game.Server.Gold(Play.Device) == gold + 2);
+
+        // A player joining at night is told; day takes the zombies away.
+        GameObject bob = Play.Other("Bob", Vector3.zero);
+        Engine.Frame();
+        Assert.Contains(PhotonCloud.Sent, r => r.Method == "checkN" && r.Target.NickName == "Bob" && (int)r.Args[0] == 1);
+        hero.TimeNight = 150;
+        Engine.Frame();
+        Assert.Equal(0, hero.ModeTime);
+        Assert.Equal(0, Zombies());
+
+        // Joining at night myself: warned, and going on spawns my zombies.
+        PhotonCloud.Deliver(bob.GetComponent<PhotonView>().owner, Play.Player.GetComponent<PhotonView>(), "checkN", 1);
+        Assert.True(hero.ObjectPredupred.activeSelf);
+        Assert.Equal(0, Zombies());
+        hero.CheckGo();
+        Assert.False(hero.ObjectPredupred.activeSelf);
+        Assert.Equal(3, Zombies());
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void DayLastsItsDrawnHundredToTwoHundredTwentyNineSecondsAndNightAHundredFifty()
+    {
+        Play.Match();
+        ControllerHero hero = Play.Hero;
+        Assert.InRange(hero.RandomNight, 100, 229);
+        hero.RandomNight = 100;
+        hero.TimeNight = 0;
+        Engine.Run(99.8f, 0.1f);
+        Assert.Equal(0, hero.ModeTime);
+        PhotonCloud.Rpc left = PhotonCloud.Sent.Last(r => r.Method == "OnGetTimeNight");
+        Assert.Equal(100f, (float)left.Args[0] + (float)left.Args[1], 3);
+        Assert.Equal("" + Mathf.FloorToInt((float)left.Args[0]), hero.TextTimeDN.text);
+        Engine.Run(0.4f, 0.1f);
+        Assert.Equal(1, hero.ModeTime);
+        Engine.Run(149.6f, 0.1f);
+        Assert.Equal(1, hero.ModeTime);
+        left = PhotonCloud.Sent.Last(r => r.Method == "OnGetTimeDay");
+        Assert.Equal(150f, (float)left.Args[0] + (float)left.Args[1], 3);
+        Engine.Run(0.4f, 0.1f);
+        Assert.Equal(0, hero.ModeTime);
+        Engine.Run(99.6f, 0.1f);
+        Assert.Equal(0, hero.ModeTime);
+        Engine.Run(0.4f, 0.1f);
+        Assert.Equal(1, hero.ModeTime);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void BotsGatherBuildChaseTakeTenPerHitAndComeBackAfterDyingWhichPaysFiveGold()
+    {
+        ControllerResourse res = Play.Match();
+        BotScript[] bots = GameObject.FindGameObjectsWithTag("PlayerBot").Select(g => g.GetComponent<BotScript>()).ToArray();
+        Assert.Equal(2, bots.Length);
+        BotScript bot = bots[0];
+        Assert.Matches("^[BCDFGHJKLMNPQRSTVXYZ]([aeiou][bcdfghjklmnpqrstvxyz])*[aeiou]?$", bot.NickName);
+        Assert.InRange(bot.NickName.Length, 5, 10);
+
+        // Walks to the nearest resource of the kind it chose, and gathers when it gets there.
+        Assert.Equal(BotScript.Mode.GoResWalk, bot.mode);
+        GameObject res0 = bot.TargetRes;
+        Assert.All(GameObject.FindGameObjectsWithTag(bot.LastTag), r => Assert.True(Vector2.Distance(bot.transform.position, r.transform.position)
+            >= Vector2.Distance(bot.transform.position, res0.transform.position)));
+        bot.transform.position = res0.transform.position + new Vector3(0, -10, 0);
+        bot.transform.rotation = Quaternion.identity;
+        Engine.Run(0.3f);
+        Assert.InRange(Vector2.Distance(bot.transform.position, res0.transform.position), 8.9f, 9.3f);
+        Game.Collide(bot.gameObject, res0, "OnCollisionStay2D");
+        Engine.Frame();
+        Assert.Equal(BotScript.Mode.GoResGet, bot.mode);
+        Assert.Equal(1, bot.Use);
+
+        // Builds stones, and windmills after 10 s that score for it.
+        Engine.Run(10);
+        Assert.Contains(bots, x => x.Stones[0] != null);
+        for (int i = 0; i < 30 && bot.Melnics[0] == null; i++)
+        {
+            bot.mode = BotScript.Mode.GoResWalk;
+            bot.SetBuilds();
+            Engine.Run(1.6f);
+        }
+        bot.IsBuild = false;
+        int mills = bot.Melnics.Count(m => m != null), scores = bot.Scores;
+        Engine.Run(2.04f);
+        Assert.Equal(scores + 2 * mills, bot.Scores);
+
+        // Chases a player who comes near: the axe close by, arrows farther off.
+        Play.Player.transform.position = bot.transform.position + new Vector3(5.5f, 0, 0);
+        GameObject see = Enumerable.Range(0, bot.transform.childCount).Select(i => bot.transform.GetChild(i).gameObject).First(c => c.name == "SeeCircle");
+        Game.Trigger(see, Play.Player);
+        Engine.Frame();
+        Assert.Equal(BotScript.Mode.GoChase, bot.mode);
+        Assert.True(bot.OB_Bow.activeSelf);
+        Engine.Run(1);
+        Assert.Contains(GameObject.FindGameObjectsWithTag("Strela1"), a => a.GetComponent<Strela>().IsBotStrela);
+        Play.Player.transform.position = bot.transform.position + new Vector3(1, 0, 0);
+        Engine.Frame();
+        Assert.True(bot.Axe1.activeSelf);
+        Play.Hp.Armor = 0;
+        float hp = Play.Hp._HP;
+        Game.Trigger(bot.Axe1, Play.Player);
+        Assert.Equal(hp - 10, Play.Hp._HP);
+
+        // Takes 10 per hit, dies at 0 (5 gold and a feed line for the killer) and is back after 15 s.
+        Play.Player.transform.position = new Vector3(-60, 10, 0);
+        Hit(bot.gameObject);
+        Assert.Equal(90f, bot._HP);
+        int gold = Game.Server.Gold(Play.Device);
+        bot._HP = 10;
+        Hit(bot.gameObject);
+        Assert.False(bot.TwoParentHead.activeSelf);
+        Assert.False(bot.circleCollider2DHand.enabled);
+        Assert.Equal("'" + PhotonNetwork.playerName + "' KILL '" + bot.NickName + "'", res._TextsKill[3].text);
+        Play.Until(() => Game.Server.Gold(Play.Device) == gold + 5);
+        Engine.Run(14.5f);
+        Assert.False(bot.TwoParentHead.activeSelf);
+        Engine.Run(0.6f);
+        Assert.Equal(100f, bot._HP);
+        Assert.True(bot.TwoParentHead.activeSelf);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void LeaderboardRanksPlayersAndBotsInTwelveRowsThousandsAsKOwnRowGreen()
+    {
+        ControllerResourse res = Play.Match();
+        GameObject bob = Play.Other("Bob", new Vector3(5, 5, 0));
+        BotScript[] bots = GameObject.FindGameObjectsWithTag("PlayerBot").Select(g => g.GetComponent<BotScript>()).ToArray();
+        res.points = 1234;
+        bob.GetComponent<HP>().Scores = 999;
+        bots[0].Scores = 1000;
+        bots[1].Scores = 5;
+        Engine.Run(1.6f);
+        string[] names = { PhotonNetwork.playerName, bots[0].NickName, "Bob", bots[1].NickName, "-", "-", "-", "-", "-", "-", "-", "-" };
+        string[] scores = { "1.23k", "1k", "999", "5", "-", "-", "-", "-", "-", "-", "-", "-" };
+        Assert.Equal(names, res.TextTable.Select(t => t.text));
+        Assert.Equal(scores, res.TextTableScores.Select(t => t.text));
+        Assert.Equal(new[] { true, false, false, false }, res.TextTable.Take(4).Select(t => t.color.Equals(Color.green)));
+        Assert.Equal("1234/10000", res.TextEndCounts.text);
         Play.NoErrors();
     }
 }
