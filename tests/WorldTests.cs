@@ -217,7 +217,9 @@ public class WorldTests
         Engine.Run(2);
         GameObject his = PhotonCloud.InstantiateAs(b, "TowerBlock", Vector3.zero, Quaternion.identity).transform.GetChild(0).gameObject;
         PhotonCloud.Deserialize(his.GetComponent<PhotonView>(), new object[] { b.ID });
-        Stay(his, Play.Player, 2.6f);
+        Stay(his, Play.Player, 2.4f);
+        Assert.Equal(0, Arrows());
+        Stay(his, Play.Player, 0.2f);
         Assert.Equal(4, Arrows());
 
         // A wall piece joins a neighbouring block, not its own.
