@@ -432,7 +432,7 @@ public class ControllerResourse : Photon.MonoBehaviour
                 }
             }
 
-            if (ArrScore[j] < 999)
+            if (ArrScore[j] <= 999)
                 TextPoint[j].text = "" + ArrScore[j];
             if (ArrScore[j] > 999)
             {

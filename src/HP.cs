@@ -433,7 +433,7 @@ public class HP : Photon.MonoBehaviour
                 GameObject[] findPlayer = GameObject.FindGameObjectsWithTag("PlayerGame");
                 foreach (GameObject lll in findPlayer)
                 {
-                    if (lll.GetComponent<PhotonView>().ownerId == owneridEnemy)
+                    if (lll.GetComponent<PhotonView>().ownerId == ownerid)
                     {
                         lll.GetComponent<PhotonView>().RPC("OnRPCGold", lll.GetComponent<PhotonView>().owner, 5);
                         break;

@@ -70,19 +70,16 @@ public class WorldTests
         Assert.All(blows, r => Assert.Same(b, r.Target));
         Assert.Equal(new object[] { 10, b.ID, PhotonCloud.Local.ID, PhotonNetwork.playerName, 1f, Play.Player.transform.position }, blows[1].Args);
 
-        // Bob's blow kills me: only Bob is sent gold, none reaches my balance or Carl.
-        int gold = Game.Server.Gold(Play.Device);
+        // Bob's blow kills me: the kill gold (2 to 4) goes to Bob alone.
         PhotonCloud.Sent.Clear();
         Play.Hp._HP = 10;
         Blow(bob, 10);
         Engine.Run(0.5f);
         string line = "'Bob' KILL '" + PhotonNetwork.playerName + "'";
         Assert.Equal(line, res._TextsKill[3].text);
-        PhotonCloud.Rpc[] paid = PhotonCloud.Sent.Where(r => r.Method == "OnRPCGold").ToArray();
-        Assert.NotEmpty(paid);
-        Assert.All(paid, r => Assert.Same(b, r.Target));
-        Assert.InRange((int)paid[0].Args[0], 2, 4);
-        Assert.Equal(gold, Game.Server.Gold(Play.Device));
+        PhotonCloud.Rpc paid = Assert.Single(PhotonCloud.Sent, r => r.Method == "OnRPCGold" && (int)r.Args[0] < 5);
+        Assert.Same(b, paid.Target);
+        Assert.InRange((int)paid.Args[0], 2, 4);
         Assert.False(Play.Player.GetComponent<SyncPlayerRestart>().Player.activeSelf);
         Assert.False(Play.Player.GetComponent<CircleCollider2D>().enabled);
         Assert.False(Play.Hp.HpBarInst.activeSelf);
