@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using CodeStage.AntiCheat.ObscuredTypes;
 using AppodealAds.Unity.Api;
 using UnityEngine;
@@ -20,14 +19,6 @@ public class MenuTests
         Engine.Frame();
         return GameObject.FindGameObjectsWithTag("ButRoom").Select(g => g.GetComponent<RoomInfoButton>())
             .ToDictionary(b => b.TextName.text, b => b.TextCount.text);
-    }
-
-    // A request to the back end as another client (or this device) would make it.
-    static string Post(string op, string team = "", string device = null)
-    {
-        using HttpClient client = new HttpClient();
-        return client.PostAsync(Game.Server.Url + "/setget.php", new FormUrlEncodedContent(new Dictionary<string, string>
-            { { "TypeOper", op }, { "TeamName", team }, { "IdDevice", device ?? Play.Device } })).Result.Content.ReadAsStringAsync().Result;
     }
 
     // Play.Menu with a step between the boot and the first scene.
@@ -250,7 +241,7 @@ public class MenuTests
     {
         Play.Menu();
         PhotonCloud.SeedRoom("Taken", 12, "Mars", true, "a");
-        Post("LeaveTeam");
+        Play.Post("LeaveTeam", Play.Device);
         Shop.OnConnectNewRoom(Play.Field(""));
         Engine.Run(0.5f);
         Assert.Null(PhotonNetwork.room);
@@ -272,16 +263,16 @@ public class MenuTests
         Play.Menu();
         PhotonCloud.SeedRoom("Alpha", 12, "Mars", true, "a");
         string team = "Wolves" + Engine.FrameCount + creator;
-        Post("LeaveTeam");
-        Post("LeaveTeam", "", "menu-rival");
-        Assert.Equal("The team created!", Post("CreateTeam", team, creator ? null : "menu-rival"));
-        if (!creator) Post("NUC", team);
+        Play.Post("LeaveTeam", Play.Device);
+        Play.Post("LeaveTeam", "menu-rival");
+        Assert.Equal("The team created!", Play.Post("CreateTeam", creator ? Play.Device : "menu-rival", team));
+        if (!creator) Play.Post("NUC", Play.Device, team);
         if (creator) Shop.OnConnectNewRoom(Play.Field("Den" + Engine.FrameCount));
         else Shop.OnConnectRoom(Label("Alpha"));
         Play.Until(() => InMap);
         Assert.Equal(team, ObscuredPrefs.GetString("MyNameClan"));
         Assert.Equal(creator ? "Admin" : "", ObscuredPrefs.GetString("I_Admin_Clane"));
-        Post("LeaveTeam");
+        Play.Post("LeaveTeam", Play.Device);
         Play.NoErrors();
     }
 

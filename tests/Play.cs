@@ -83,5 +83,15 @@ public static class Play
         Engine.Frame();
     }
 
+    // What a device asks of the back end, as another client would.
+    public static string Post(string op, string device, string team = "")
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("TypeOper", op);
+        form.AddField("IdDevice", device);
+        form.AddField("TeamName", team);
+        return new WWW("http://www.game-backend.example/setget.php", form).text;
+    }
+
     public static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors)); }
 }

@@ -14,16 +14,6 @@ public class SocialTests
 
     static int MyId { get { return Owner(Play.Player).ID; } }
 
-    // What another device asks of the back end.
-    static string Post(string op, string device, string team)
-    {
-        WWWForm form = new WWWForm();
-        form.AddField("TypeOper", op);
-        form.AddField("IdDevice", device);
-        form.AddField("TeamName", team);
-        return new WWW("http://www.game-backend.example/setget.php", form).text;
-    }
-
     // The team rows listed now (rows being replaced go at the end of the frame).
     static PanelInfoPlayer Row(string nick)
     {
@@ -113,7 +103,7 @@ public class SocialTests
         Assert.Equal(new object[] { "Ursa", Owner(bob).ID }, Last("OnClanNewUser").Args);
 
         // Bob accepts on his client: he joins on the server and his clan comes with his state.
-        Assert.Equal("You joined the team [Ursa]!", Post("NUC", "bob-device", "Ursa"));
+        Assert.Equal("You joined the team [Ursa]!", Play.Post("NUC", "bob-device", "Ursa"));
         bob.GetComponent<HP>().ClanName = "Ursa";
         bob.GetComponent<HP>().DeviceId = "bob-device";
         res.OnUpdateListPlayers();
@@ -156,7 +146,7 @@ public class SocialTests
     {
         ControllerResourse res = FreshDevice();
         PhotonPlayer ann = PhotonCloud.JoinRoom("Ann");
-        Assert.Equal("The team created!", Post("CreateTeam", "ann-device", "Lupus"));
+        Assert.Equal("The team created!", Play.Post("CreateTeam", "ann-device", "Lupus"));
 
         // The name is taken: nothing made, no admin.
         res.OnCreateClan(Play.Field("Lupus"));
@@ -201,14 +191,14 @@ public class SocialTests
         PhotonCloud.Deliver(ann, res.photonView, "OnClanNewUser", "Lupus", MyId);
         res.OnClanNewUserNew(0);
         Play.Until(() => Play.Hp.ClanName == "Lupus");
-        Assert.Equal("The player removed from the team!", Post("DeleteUser", Play.Device, " "));
+        Assert.Equal("The player removed from the team!", Play.Post("DeleteUser", Play.Device, " "));
         PhotonCloud.Deliver(ann, res.photonView, "OnDeleteMyClan", MyId);
         Assert.Equal("You were removed from team [\"Lupus\"]", res.TextInfoCreateTeam.text);
         Assert.Equal("", Play.Hp.ClanName);
         PhotonCloud.Deliver(ann, res.photonView, "OnClanNewUser", "Lupus", MyId);
         res.OnClanNewUserNew(0);
         Play.Until(() => Play.Hp.ClanName == "Lupus");
-        Assert.Equal("The team removed!", Post("LeaveTeam", "ann-device", "Lupus"));
+        Assert.Equal("The team removed!", Play.Post("LeaveTeam", "ann-device", "Lupus"));
         Assert.Equal("", Game.Server.TeamOf(Play.Device));
         PhotonCloud.Deliver(ann, res.photonView, "RemovedTeam", "Lupus");
         Assert.Equal("", Play.Hp.ClanName);
