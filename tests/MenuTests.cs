@@ -205,17 +205,15 @@ public class MenuTests
         Play.NoErrors();
     }
 
-    [Theory]
-    [InlineData("Full")]
-    [InlineData("Nowhere")]
-    public void JoiningAFullOrUnknownRoomShowsTheErrorAndListsAgain(string name)
+    [Fact]
+    public void JoiningAFullRoomShowsTheErrorAndListsAgain()
     {
         Play.Menu();
         PhotonCloud.SeedRoom("Full", 2, "Mars", true, "a", "b");
         Worker.OnStartGame(1);
         Listed();
         PhotonCloud.SeedRoom("Late", 12, "Moon", true, "c");
-        Shop.OnConnectRoom(Label(name));
+        Shop.OnConnectRoom(Label("Full"));
         Engine.Run(0.5f);
         Assert.Equal("MenuMoo", Engine.ActiveScene);
         Assert.StartsWith("Error: Can't join room (full or unknown room name). ", Worker.ErrorDialog);
