@@ -148,7 +148,7 @@ public static class PhotonCloud
     static int sceneViews;
 
     public static bool FailConnect;
-    public static readonly Dictionary<CloudRegionCode, int> Ping = new Dictionary<CloudRegionCode, int>();
+    internal static readonly Dictionary<CloudRegionCode, int> Ping = new Dictionary<CloudRegionCode, int>();
     public static readonly List<Rpc> Sent = new List<Rpc>();
     public static PhotonPlayer Local { get; private set; }
 
@@ -320,7 +320,7 @@ public static class PhotonCloud
     // ---- the host's side ----
 
     // Another client online, in the lobby.
-    public static PhotonPlayer Player(string nickName)
+    static PhotonPlayer Player(string nickName)
     {
         PhotonPlayer p = new PhotonPlayer(nickName, false);
         online.Add(p);

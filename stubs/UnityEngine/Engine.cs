@@ -33,7 +33,6 @@ namespace UnityEngine
         public static readonly List<Exception> Errors = new List<Exception>();
         public static readonly List<string> OpenedUrls = new List<string>();
         public static float FixedStep = 0.02f;
-        public static bool Echo;
         public static string ActiveScene { get; private set; } = "";
         public static int FrameCount { get; private set; }
 
@@ -43,11 +42,7 @@ namespace UnityEngine
 
         internal static int NextSeq() { return ++seq; }
 
-        internal static void Write(string line)
-        {
-            Log.Add(line);
-            if (Echo) Console.WriteLine(line);
-        }
+        internal static void Write(string line) { Log.Add(line); }
 
         static void Fail(Exception e, object where)
         {
@@ -101,9 +96,6 @@ namespace UnityEngine
         {
             for (int i = 0, n = (int)Math.Round(seconds / dt); i < n; i++) Frame(dt);
         }
-
-        // Any object of the scene by name, active or not.
-        public static GameObject FindAny(string name) { return objects.FirstOrDefault(g => g.name == name); }
 
         public static void Reset()
         {

@@ -199,10 +199,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random();
-
-        // Host: makes the run repeatable.
-        public static void InitState(int seed) { rng = new System.Random(seed); }
+        static readonly System.Random rng = new System.Random();
 
         public static int Range(int min, int max) { return min >= max ? min : rng.Next(min, max); }
 
