@@ -434,8 +434,8 @@ public class SocialTests
     {
         ControllerResourse res = Play.Match();
         GameObject bob = Play.Other("Bob", new Vector3(5, 5, 0));
-        Func<string, GameObject> mine = n => PhotonNetwork.Instantiate(n, Vector3.zero, Quaternion.identity, 0);
-        Func<string, GameObject> theirs = n => PhotonCloud.InstantiateAs(Owner(bob), n, Vector3.zero, Quaternion.identity);
+        Func<string, GameObject> mine = n => PhotonNetwork.Instantiate(n, new Vector3(0, 0, 0), Quaternion.identity, 0);
+        Func<string, GameObject> theirs = n => PhotonCloud.InstantiateAs(Owner(bob), n, new Vector3(0, 0, 0), Quaternion.identity);
         GameObject bot = GameObject.FindWithTag("PlayerBot"), farm = mine("Farm"), mill = mine("Melnic"), tower = mine("TowerBlock"), zombie = mine("Zombie1");
         GameObject bot2 = theirs("Bot"), farm2 = theirs("Farm"), mill2 = theirs("Melnic"), tower2 = theirs("TowerBlock"), zombie2 = theirs("Zombie1");
         GameObject bar = zombie.transform.GetChild(1).gameObject, bar2 = zombie2.transform.GetChild(1).gameObject;

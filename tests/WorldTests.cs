@@ -54,7 +54,7 @@ public class WorldTests
     public void AxeKillScoresFifteenAndAKillOnMePaysOnlyTheKillerPostsTheFeedAndHidesMe()
     {
         ControllerResourse res = Play.Match();
-        GameObject bob = Play.Other("Bob", Play.Player.transform.position + Vector3.right);
+        GameObject bob = Play.Other("Bob", Play.Player.transform.position + new Vector3(1, 0, 0));
         GameObject carl = Play.Other("Carl", new Vector3(5, 5, 0));
         Engine.Run(0.5f);
         PhotonPlayer b = bob.GetComponent<PhotonView>().owner;
@@ -106,7 +106,7 @@ public class WorldTests
             Action strike = () =>
             {
                 if (kind == "Axe") Blow(bob, 10);
-                else Game.Trigger(PhotonCloud.InstantiateAs(b, kind, Vector3.zero, Quaternion.identity), Play.Player);
+                else Game.Trigger(PhotonCloud.InstantiateAs(b, kind, new Vector3(0, 0, 0), Quaternion.identity), Play.Player);
             };
             hp._HP = 100;
             hp.Armor = 3;
@@ -118,7 +118,7 @@ public class WorldTests
             Assert.InRange(hp._HP, 100 - max, 100 - min);
         }
         // The shooter's own arrow passes him by.
-        GameObject own = PhotonNetwork.Instantiate("Strela", Vector3.zero, Quaternion.identity, 0);
+        GameObject own = PhotonNetwork.Instantiate("Strela", new Vector3(0, 0, 0), Quaternion.identity, 0);
         own.GetComponent<Strela>().IDowner = PhotonCloud.Local.ID;
         float left = hp._HP;
         Game.Trigger(own, Play.Player);
@@ -193,7 +193,7 @@ public class WorldTests
         Assert.Equal(98f, bob.GetComponent<HP>()._HP);
         Assert.Equal(mine, Play.Hp._HP);
         ObscuredPrefs.SetString("MyNameClan", "Wolves");
-        GameObject spikes = PhotonCloud.InstantiateAs(b, "StoneMine", Vector3.zero, Quaternion.identity);
+        GameObject spikes = PhotonCloud.InstantiateAs(b, "StoneMine", new Vector3(0, 0, 0), Quaternion.identity);
         foreach (string clan in new[] { "Wolves", "Bears" })
         {
             PhotonCloud.Deliver(b, spikes.GetComponent<PhotonView>(), "OnRPCNameClan", clan, b.ID);
@@ -212,7 +212,7 @@ public class WorldTests
         Stay(top, bot, 0.2f);
         Assert.Equal(4, Arrows());
         Engine.Run(2);
-        GameObject his = PhotonCloud.InstantiateAs(b, "TowerBlock", Vector3.zero, Quaternion.identity).transform.GetChild(0).gameObject;
+        GameObject his = PhotonCloud.InstantiateAs(b, "TowerBlock", new Vector3(0, 0, 0), Quaternion.identity).transform.GetChild(0).gameObject;
         PhotonCloud.Deserialize(his.GetComponent<PhotonView>(), new object[] { b.ID });
         Stay(his, Play.Player, 2.4f);
         Assert.Equal(0, Arrows());
@@ -328,7 +328,7 @@ public class WorldTests
         Play.Until(() => Game.Server.Gold(Play.Device) == gold + 2);
 
         // A player joining at night is told; day takes the zombies away.
-        GameObject bob = Play.Other("Bob", Vector3.zero);
+        GameObject bob = Play.Other("Bob", new Vector3(0, 0, 0));
         Engine.Frame();
         Assert.Contains(PhotonCloud.Sent, r => r.Method == "checkN" && r.Target.NickName == "Bob" && (int)r.Args[0] == 1);
         hero.TimeNight = 150;

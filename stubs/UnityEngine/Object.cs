@@ -62,8 +62,6 @@ namespace UnityEngine
         internal bool keep;
         string tagName = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -87,7 +85,7 @@ namespace UnityEngine
         public string tag { get { return tagName; } set { tagName = value; } }
         public bool activeSelf { get { return active; } }
 
-        public bool activeInHierarchy
+        internal bool activeInHierarchy
         {
             get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
