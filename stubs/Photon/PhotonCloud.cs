@@ -244,7 +244,8 @@ public static class PhotonCloud
 
     static IEnumerable<PhotonView> Views(GameObject g)
     {
-        foreach (PhotonView v in new[] { g.GetComponent<PhotonView>() }.Where(v => v != null)) yield return v;
+        PhotonView own = g.GetComponent<PhotonView>();
+        if (own != null) yield return own;
         for (int i = 0; i < g.transform.childCount; i++)
             foreach (PhotonView v in Views(g.transform.GetChild(i).gameObject)) yield return v;
     }

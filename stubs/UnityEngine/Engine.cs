@@ -354,7 +354,7 @@ namespace UnityEngine
             if (methods.TryGetValue(key, out MethodInfo found)) return found;
             for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 found = t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .FirstOrDefault(m => m.Name == name && (parameters < 0 || m.GetParameters().Length == parameters));
+                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == parameters);
             methods[key] = found;
             return found;
         }

@@ -40,9 +40,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            GameObject source = original is Component c ? c.gameObject : original as GameObject;
-            GameObject copy = Engine.Instantiate(source, position, rotation, null);
-            return original is Component ? copy.GetComponent<T>() : copy as T;
+            return Engine.Instantiate(original as GameObject, position, rotation, null) as T;
         }
 
         internal Object Copy()
