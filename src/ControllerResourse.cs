@@ -389,7 +389,7 @@ public class ControllerResourse : Photon.MonoBehaviour
         }
 
         GameObject[] Bots = GameObject.FindGameObjectsWithTag("PlayerBot");
-        for (int i = 0; i < Bots.Length; i++)
+        for (int i = 0; i < Bots.Length && MaxPlayers < ArrName.Length; i++)
         {
             print("zan");
             ArrName[MaxPlayers] = Bots[i].GetComponent<BotScript>().NickName;
@@ -419,7 +419,7 @@ public class ControllerResourse : Photon.MonoBehaviour
             }
         }
 
-        for(int j=0; j< Players.Length+Bots.Length; j++)
+        for(int j=0; j< MaxPlayers; j++)
         {
             print(ArrName[j]);
             TextNickName[j].text = ArrName[j];

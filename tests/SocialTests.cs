@@ -325,6 +325,24 @@ public class SocialTests
     }
 
     [Fact]
+    public void InAFullRoomTheBotsTakeNoRowAndTheEndStillPaysAndGoesBackToTheMenu()
+    {
+        ControllerResourse res = Play.Match();
+        Game.Server.SetGold(Play.Device, 0);
+        res.points = 600;
+        GameObject[] others = Enumerable.Range(1, 11).Select(i => Play.Other("P" + i, new Vector3(5, 5, 0))).ToArray();
+        Engine.Frame();
+        foreach (GameObject other in others) other.GetComponent<SyncHP>().Points = 700;
+        PhotonCloud.Deliver(Owner(others[0]), res.photonView, "OnEndGame");
+        Assert.Equal(PhotonNetwork.playerName, res.TextNickName[11].text);
+        Assert.Equal(Color.green, res.TextNickName[11].color);
+        Assert.Equal(others.Select(o => Owner(o).NickName).OrderBy(n => n), res.TextNickName.Take(11).Select(t => t.text).OrderBy(n => n));
+        Play.Until(() => Game.Server.Gold(Play.Device) == 5);
+        Play.Until(() => Engine.ActiveScene == "MenuMoo", 11);
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void ThePauseMenuShowsVideosAndLeavingOrALostConnectionGoesToTheMenu()
     {
         ControllerResourse res = Play.Match();
