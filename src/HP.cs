@@ -389,7 +389,7 @@ public class HP : Photon.MonoBehaviour
     [PunRPC]
 	void OnDamageMe(int _damage, int ownerid, int owneridEnemy, string _namePlayer, float _distance, Vector3 _enemyPos)
     {
-        if (GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Player.GetComponent<HP>()._HP - _damage <= 0)
+        if (Armor <= 0 && GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Player.GetComponent<HP>()._HP - _damage <= 0)
         {
             int KolGold = Random.Range(2, 5);
             foreach (GameObject killer in GameObject.FindGameObjectsWithTag("PlayerGame"))

@@ -117,6 +117,13 @@ public class WorldTests
             Assert.Equal(0, hp.Armor);
             Assert.InRange(hp._HP, 100 - max, 100 - min);
         }
+        // A blow that armour takes is no kill, however little HP is left.
+        PhotonCloud.Sent.Clear();
+        hp._HP = 9.33f;
+        hp.Armor = 5;
+        Blow(bob, 10);
+        Assert.Equal(9.33f, hp._HP);
+        Assert.DoesNotContain(PhotonCloud.Sent, r => r.Method == "OnRPCGold" || r.Method == "OnKill");
         // The shooter's own arrow passes him by.
         GameObject own = PhotonNetwork.Instantiate("Strela", new Vector3(0, 0, 0), Quaternion.identity, 0);
         own.GetComponent<Strela>().IDowner = PhotonCloud.Local.ID;
