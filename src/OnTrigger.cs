@@ -293,11 +293,12 @@ public class OnTrigger : Photon.MonoBehaviour
 
                                 // The kill check uses the value before the subtraction. For
                                 // example, Hp 1 gives 1 - 1 = 0, so 2 gold is requested through
-                                // the hero's own PhotonView.
+                                // the hero's own PhotonView and the killing swing scores 10.
                                 if (other2D.gameObject.GetComponent<HPAndDamageZOMBIE>().Hp - 1 <= 0)
                                 {
                                     _ControllerHero.Player.GetComponent<PhotonView>().RPC("OnRPCGold",
                                         _ControllerHero.Player.GetComponent<PhotonView>().owner, 2);
+                                    ObscuredPrefs.SetInt("ScoreP", ObscuredPrefs.GetInt("ScoreP") + 10);
                                 }
                                 // The latch is set only while the zombie still had HP. Once Hp
                                 // reaches 0 or below, later steps in the same swing keep
@@ -373,19 +374,6 @@ public class OnTrigger : Photon.MonoBehaviour
                     other2D.gameObject.GetComponent<PhotonView>().ownerId, GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Player.GetComponent<PhotonView>().ownerId,
                     PhotonNetwork.playerName, Vector2.Distance(GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Player.transform.position, other2D.gameObject.transform.position),
                     GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Player.transform.position);
-            }
-        }
-
-        //Проверка удара по Zombie
-        if (other2D.gameObject.tag == "Zombie")
-        {
-            // Awards 10 score only when the zombie's HP is already 0 or below as the weapon
-            // enters.
-            if (other2D.gameObject.GetComponent<HPAndDamageZOMBIE>().Hp <= 0)
-            {
-                int scoreP = ObscuredPrefs.GetInt("ScoreP");
-                scoreP += 10;
-                ObscuredPrefs.SetInt("ScoreP", scoreP);
             }
         }
 

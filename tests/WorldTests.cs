@@ -320,15 +320,16 @@ public class WorldTests
         Engine.Run(4.1f);
         Assert.True(block == null);
 
-        // The axe's killing blow pays 2 gold; entering a dead zombie scores 10.
+        // The axe's killing swing pays 2 gold and scores 10.
         int gold = Game.Server.Gold(Play.Device);
         GameObject body = hero.Zombie3.transform.GetChild(0).gameObject;
         body.GetComponent<HPAndDamageZOMBIE>().Hp = 1;
         hero.OnUse();
         hero._Animator.Play("UdarYes");
         Engine.Frame();
-        Game.Trigger(res.Axe1, body, "OnTriggerStay2D");
         Game.Trigger(res.Axe1, body);
+        Engine.Frame();
+        Game.Trigger(res.Axe1, body, "OnTriggerStay2D");
         Engine.Frame();
         Assert.True(hero.Zombie3 == null);
         Assert.Equal(10, PlayerPrefs.GetInt("ScoreP"));
