@@ -2369,6 +2369,7 @@ public class ControllerResourse : Photon.MonoBehaviour
 
             GetComponent<ControllerHero>().Player.GetComponent<HP>().ClanName = namteam;
             ObscuredPrefs.SetString("I_Admin_Clane", "Admin");
+            ObscuredPrefs.SetString("MyNameClan", namteam);
 
             OnUpdateListPlayers();
         }

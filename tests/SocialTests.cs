@@ -89,6 +89,10 @@ public class SocialTests
         Assert.Equal("The team created!", res.TextInfoCreateTeam.text);
         Assert.Equal("Ursa", Game.Server.TeamOf(Play.Device));
         Assert.Equal("Admin", ObscuredPrefs.GetString("I_Admin_Clane"));
+        res.wood = res.stone = 30;
+        res.OnModeItem("Star");
+        res.OnUseItem();
+        Assert.Equal("Ursa", Assert.Single(res.MyStar, g => g != null).GetComponent<HPAndDamage>().ClanName);
         Engine.Frame();
         Assert.Equal("[Ursa]", Play.Hp.HpBarInst.GetComponent<HPBarPosition>().TextClan.text);
         res.OnUpdateTeam();
