@@ -1505,6 +1505,7 @@ public class ControllerResourse : Photon.MonoBehaviour
                 }
                 else
                 {
+                    TextCol.gameObject.SetActive(true);
                     TextCol.text = "Door \n Wood x100 \n Stone x100";
                     PanelInformItem.GetComponent<DisablePanel>().tm = 0;
                     PanelInformItem.SetActive(true);

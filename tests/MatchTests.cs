@@ -208,6 +208,11 @@ public class MatchTests
         Assert.True(res.Axe1.activeSelf && !res.BlockWood.activeSelf);
         Assert.Equal(0, res.ModeItem);
         Assert.Equal(30, res.wood);
+
+        // Too little for a door: the info panel shows its cost.
+        res.OnModeItem("Door");
+        Assert.True(res.PanelInformItem.activeSelf && res.TextCol.gameObject.activeSelf);
+        Assert.Equal("Door \n Wood x100 \n Stone x100", res.TextCol.text);
         Play.NoErrors();
     }
 
