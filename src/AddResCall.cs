@@ -79,9 +79,10 @@ public class AddResCall : MonoBehaviour, IRewardedVideoAdListener
         form.AddField("TypeOper", "SelGold");
         form.AddField("IdDevice", id_device);
         form.AddField("NumGold", 5);
-        WWW w = new WWW("http://" + url, form);
+        WWW w = new WWW("https://" + url, form);
         yield return w;
-        PlayerPrefs.SetInt("Gold", Convert.ToInt32(w.text));
+        if (w.text != "")
+            PlayerPrefs.SetInt("Gold", Convert.ToInt32(w.text));
         _BuyManager.StartCoroutine("GetGold");
     }
 

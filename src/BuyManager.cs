@@ -18,7 +18,7 @@ public class BuyManager : MonoBehaviour
         form.AddField("TypeOper", "GetGold");
         form.AddField("IdDevice", id_device);
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
 
         yield return www;
 

@@ -283,7 +283,7 @@ public class ControllerResourse : Photon.MonoBehaviour
         form.AddField("TypeOper", "GetGold");
         form.AddField("IdDevice", id_device);
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
 
         yield return www;
 
@@ -317,7 +317,7 @@ public class ControllerResourse : Photon.MonoBehaviour
         form.AddField("TypeOper", "GetGold");
         form.AddField("IdDevice", id_device);
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
 
         yield return www;
 
@@ -353,11 +353,12 @@ public class ControllerResourse : Photon.MonoBehaviour
         form.AddField("IdDevice", id_device);
         form.AddField("NumGold", -50);
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
 
         yield return www;
 
-        ObscuredPrefs.SetInt("Gold", Convert.ToInt32(www.text));
+        if (www.text != "")
+            ObscuredPrefs.SetInt("Gold", Convert.ToInt32(www.text));
 
         TextGold.text = "" + ObscuredPrefs.GetInt("Gold");
         TextGoldShop.text = "" + ObscuredPrefs.GetInt("Gold");
@@ -483,11 +484,12 @@ public class ControllerResourse : Photon.MonoBehaviour
         form.AddField("IdDevice", id_device);
         form.AddField("NumGold", golds);
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
 
         yield return www;
 
-        ObscuredPrefs.SetInt("Gold", Convert.ToInt32(www.text));
+        if (www.text != "")
+            ObscuredPrefs.SetInt("Gold", Convert.ToInt32(www.text));
 
         TextGold.text = "" + ObscuredPrefs.GetInt("Gold");
         TextGoldShop.text = "" + ObscuredPrefs.GetInt("Gold");
@@ -615,7 +617,7 @@ public class ControllerResourse : Photon.MonoBehaviour
         form.AddField("IdDevice", id_device);
         form.AddField("TypeOper", "NUC");
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
 
         yield return www;
 
@@ -673,7 +675,7 @@ public class ControllerResourse : Photon.MonoBehaviour
         form.AddField("IdDevice", ObscuredPrefs.GetString("IDV"));
         form.AddField("TypeOper", "DeleteUser");
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
 
         yield return www;
 
@@ -1169,11 +1171,12 @@ public class ControllerResourse : Photon.MonoBehaviour
         form.AddField("IdDevice", id_device);
         form.AddField("NumGold", 5000);
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
 
         yield return www;
 
-        ObscuredPrefs.SetInt("Gold", Convert.ToInt32(www.text));
+        if (www.text != "")
+            ObscuredPrefs.SetInt("Gold", Convert.ToInt32(www.text));
 
         TextGold.text = "" + ObscuredPrefs.GetInt("Gold");
     }
@@ -2356,7 +2359,7 @@ public class ControllerResourse : Photon.MonoBehaviour
         form.AddField("IdDevice", id_device);
         form.AddField("TypeOper", "CreateTeam");
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
 
         yield return www;
 
@@ -2419,7 +2422,7 @@ public class ControllerResourse : Photon.MonoBehaviour
         form.AddField("IdDevice", id_device);
         form.AddField("TypeOper", "LeaveTeam");
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
 
         yield return www;
 

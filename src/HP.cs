@@ -458,7 +458,7 @@ public class HP : Photon.MonoBehaviour
         form.AddField("TypeOper", "SelGold");
         form.AddField("IdDevice", id_device);
         form.AddField("NumGold", gold);
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
         yield return www;
         if (www.text != string.Empty)
         {

@@ -116,7 +116,7 @@ public class Menu : Photon.MonoBehaviour
         form.AddField("IdDevice", id_device);
 
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
         yield return www;
 
         if (www.text != string.Empty)
@@ -138,7 +138,7 @@ public class Menu : Photon.MonoBehaviour
         form.AddField("TypeOper", "GetSkins");
         form.AddField("IdDevice", id_device);
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
         yield return www;
     }
 
@@ -294,7 +294,7 @@ public class Menu : Photon.MonoBehaviour
         form.AddField("IdDevice", id_device);
 
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
         yield return www;
 
         if (www.text != string.Empty)
@@ -329,10 +329,11 @@ public class Menu : Photon.MonoBehaviour
         form.AddField("IdDevice", id_device);
         form.AddField("NumGold", -50);
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
         yield return www;
 
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Gold", System.Convert.ToInt32(www.text));
+        if (www.text != string.Empty)
+            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Gold", System.Convert.ToInt32(www.text));
 
         TextGold.text = string.Empty + CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Gold");
     }
@@ -365,7 +366,7 @@ public class Menu : Photon.MonoBehaviour
         form.AddField("IdDevice", id_device);
 
 
-        WWW www = new WWW("http://" + url, form);
+        WWW www = new WWW("https://" + url, form);
         yield return www;
 
         if (www.text != string.Empty)

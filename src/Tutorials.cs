@@ -136,9 +136,10 @@ public class Tutorials : MonoBehaviour
         form.AddField("TypeOper", "SelGold");
         form.AddField("IdDevice", id_device);
         form.AddField("NumGold", 30);
-        WWW w = new WWW("http://" + url, form);
+        WWW w = new WWW("https://" + url, form);
         yield return w;
-        ObscuredPrefs.SetInt("Gold", Convert.ToInt32(w.text));
+        if (w.text != "")
+            ObscuredPrefs.SetInt("Gold", Convert.ToInt32(w.text));
         Destroy(GameObject.FindWithTag("AudioFone"));
         PhotonNetwork.LeaveRoom(true);
     }

@@ -411,7 +411,7 @@ public class WorkerMenu : MonoBehaviour, IRewardedVideoAdListener
         form.AddField("NickName", ObscuredPrefs.GetString("NickName"));
         form.AddField("IdDevice", id_device);
         form.AddField("TypeOper", "FindMyTeam");
-        WWW w = new WWW("http://" + url, form);
+        WWW w = new WWW("https://" + url, form);
         yield return w;
         print(w.text);
         ObscuredPrefs.SetString("MyNameClan", w.text);
@@ -422,7 +422,7 @@ public class WorkerMenu : MonoBehaviour, IRewardedVideoAdListener
             formClan.AddField("NickName", ObscuredPrefs.GetString("NickName"));
             formClan.AddField("IdDevice", id_device);
             formClan.AddField("TypeOper", "TestAdmin");
-            WWW Wclan = new WWW("http://" + url, formClan);
+            WWW Wclan = new WWW("https://" + url, formClan);
             yield return Wclan;
             string ret = Wclan.text.ToString();
             print("ret " + ret);

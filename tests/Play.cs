@@ -90,8 +90,21 @@ public static class Play
         form.AddField("TypeOper", op);
         form.AddField("IdDevice", device);
         form.AddField("TeamName", team);
-        return new WWW("http://www.game-backend.example/setget.php", form).text;
+        return new WWW("https://www.game-backend.example/setget.php", form).text;
     }
 
-    public static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors)); }
+    // Runs `play` with the back end out of reach: every request fails, as WWW reports it.
+    public static void WithoutBackEnd(Action play)
+    {
+        Environment.SetEnvironmentVariable("WWW_SERVER", null);
+        try { play(); }
+        finally { Environment.SetEnvironmentVariable("WWW_SERVER", Game.Server.Url); }
+    }
+
+    // No script threw, and no request to the back end went out in plain HTTP.
+    public static void NoErrors()
+    {
+        Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        Assert.DoesNotContain(Engine.Log, line => line.StartsWith("WWW http:"));
+    }
 }

@@ -452,6 +452,18 @@ public class SocialTests
     }
 
     [Fact]
+    public void WithTheBackEndDownTheTutorialsEndStillGoesBackToTheMenu()
+    {
+        Play.Tutorial();
+        Play.WithoutBackEnd(() =>
+        {
+            Play.Hero.ControlHeroTutorial(10);
+            Play.Until(() => Engine.ActiveScene == "MenuMoo");
+        });
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void EachScriptSendsItsStateInItsOrderAndARemoteCopyReadsBackTheSame()
     {
         ControllerResourse res = Play.Match();

@@ -161,6 +161,15 @@ public class WorldTests
         Play.Until(() => PlayerPrefs.GetInt("Gold") == gold + 5);
         Assert.Equal(gold + 5, Game.Server.Gold(Play.Device));
         Assert.Equal(3, Appodeal.Shown.Count(t => t == Appodeal.REWARDED_VIDEO));
+
+        // With the back end down the 5 gold fail quietly and the balance is asked for anew.
+        int asked = Engine.Log.Count(l => l.Contains("TypeOper=GetGold"));
+        Play.WithoutBackEnd(() =>
+        {
+            video.OnShowVideo(2);
+            Engine.Run(0.1f);
+        });
+        Assert.Equal(asked + 1, Engine.Log.Count(l => l.Contains("TypeOper=GetGold")));
         Play.NoErrors();
     }
 
