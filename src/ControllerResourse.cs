@@ -865,6 +865,7 @@ public class ControllerResourse : Photon.MonoBehaviour
                     names[k] = _name;
                     point[k] = _point;
                     ViewId[k] = _ViewId;
+                    PlayerID[k] = _ownerId;
                     break;
                 }
             }
@@ -1617,7 +1618,7 @@ public class ControllerResourse : Photon.MonoBehaviour
 
                             if (ObscuredPrefs.GetInt("GoGame") == 1)
                             {
-                                BlockPrefabCreate = Instantiate(BlockStarPrefab, BlockMelnic.transform.position, BlockStar.transform.rotation);
+                                BlockPrefabCreate = Instantiate(BlockStarPrefab, BlockStar.transform.position, BlockStar.transform.rotation);
                             }
                             BlockPrefabCreate.GetComponent<HPAndDamage>().IdOwner = GetComponent<ControllerHero>().Player.GetComponent<PhotonView>().owner.ID;
                             BlockPrefabCreate.GetComponent<HPAndDamage>().ClanName = ObscuredPrefs.GetString("MyNameClan");
@@ -1667,7 +1668,7 @@ public class ControllerResourse : Photon.MonoBehaviour
 
                             if (ObscuredPrefs.GetInt("GoGame") == 1)
                             {
-                                BlockPrefabCreate = Instantiate(BlockWoodPrefab, BlockMelnic.transform.position, BlockWood.transform.rotation);
+                                BlockPrefabCreate = Instantiate(BlockWoodPrefab, BlockWood.transform.position, BlockWood.transform.rotation);
                             }
                             wood -= 15;
 
@@ -1758,7 +1759,7 @@ public class ControllerResourse : Photon.MonoBehaviour
 
                             if (ObscuredPrefs.GetInt("GoGame") == 1)
                             {
-                                BlockPrefabCreate = Instantiate(BlockStoneMinePrefab, BlockMelnic.transform.position, BlockStone.transform.rotation);
+                                BlockPrefabCreate = Instantiate(BlockStoneMinePrefab, BlockStone.transform.position, BlockStone.transform.rotation);
                             }
                             BlockPrefabCreate.GetComponent<HPAndDamage>().IdOwner = GetComponent<ControllerHero>().Player.GetComponent<PhotonView>().owner.ID;
                             BlockPrefabCreate.GetComponent<HPAndDamage>().ClanName = ObscuredPrefs.GetString("MyNameClan");
@@ -1807,7 +1808,7 @@ public class ControllerResourse : Photon.MonoBehaviour
 
                             if (ObscuredPrefs.GetInt("GoGame") == 1)
                             {
-                                BlockPrefabCreate = Instantiate(BlockStonePrefab, BlockMelnic.transform.position, BlockStone.transform.rotation);
+                                BlockPrefabCreate = Instantiate(BlockStonePrefab, BlockStone.transform.position, BlockStone.transform.rotation);
                             }
                             stone -= 15;
 

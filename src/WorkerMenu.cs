@@ -395,7 +395,7 @@ public class WorkerMenu : MonoBehaviour, IRewardedVideoAdListener
 
         if (ObscuredPrefs.GetInt("GoGame") == 1)
         {
-            TextRegionAndPing.text = "Region: " + ThisRegion + "\nPing: " + UnityEngine.Random.Range(290, 320);
+            TextRegionAndPing.text = "Region: " + Region + "\nPing: " + UnityEngine.Random.Range(290, 320);
         }
 
         ThisRegion = Region;
