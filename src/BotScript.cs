@@ -360,7 +360,7 @@ public class BotScript : Photon.MonoBehaviour
                             {
                                 if (IsBuild == true)
                                 {
-                                    GameObject Stone = PhotonNetwork.Instantiate(PrefabStone.name, BlockMelnic.transform.position, BlockMelnic.transform.rotation, 0);
+                                    GameObject Stone = PhotonNetwork.Instantiate(PrefabStone.name, BlockStone.transform.position, BlockStone.transform.rotation, 0);
 
 
 
@@ -410,6 +410,7 @@ public class BotScript : Photon.MonoBehaviour
 
                     Target = null;
                     Use = 0;
+                    Bow = 0;
 
                     // Gives 0, 1 or 2 for wood, stone or food.
                     int rty = Random.Range(0, 3);
@@ -584,6 +585,7 @@ public class BotScript : Photon.MonoBehaviour
                         Hands.SetActive(false);
                         Axe1.SetActive(false);
                         OB_Bow.SetActive(true);
+                        Bow = 1;
                         Use = 1;
 
                         tmb += Time.deltaTime;

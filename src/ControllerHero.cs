@@ -540,7 +540,7 @@ public class ControllerHero : Photon.MonoBehaviour
                         gameObject.GetComponent<ControllerResourse>().stone -= 2;
                     }
 
-                    if (gameObject.GetComponent<ControllerResourse>().TypeBow == 2)
+                    if (gameObject.GetComponent<ControllerResourse>().TypeBow == 1)
                     {
                         if (gameObject.GetComponent<ControllerResourse>().stone > 1)
                         {
@@ -594,9 +594,8 @@ public class ControllerHero : Photon.MonoBehaviour
     }
 
     /// <summary>
-    /// This runs on every client through PhotonTargets.All, and each one calls
-    /// PhotonNetwork.Instantiate. One trigger press can therefore create one networked bullet per
-    /// client in the room.
+    /// The shooter's client calls this, and PhotonNetwork.Instantiate shows the one bullet on every
+    /// client.
     /// </summary>
     [PunRPC]
     void SpawnBullet1(int ownerID, Vector3 _position, Quaternion _rotation)
@@ -766,7 +765,7 @@ public class ControllerHero : Photon.MonoBehaviour
                 {
                     if (gameObject.GetComponent<ControllerResourse>().stone > 1)
                     {
-                        photonView.RPC("SpawnBullet1", PhotonTargets.All, Player.GetComponent<PhotonView>().ownerId, SpawnBullet.transform.position, SpawnBullet.transform.rotation);
+                        SpawnBullet1(Player.GetComponent<PhotonView>().ownerId, SpawnBullet.transform.position, SpawnBullet.transform.rotation);
                         gameObject.GetComponent<ControllerResourse>().stone -= 2;
 
                         fireGun = 1;

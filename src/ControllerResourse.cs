@@ -1945,7 +1945,7 @@ public class ControllerResourse : Photon.MonoBehaviour
                         {
                             if (ObscuredPrefs.GetInt("GoGame") == 0)
                             {
-                                BlockPrefabCreate = PhotonNetwork.Instantiate(BlockZaborPrefab.name, BlockZabor.transform.position, BlockZaborPrefab.transform.rotation, 0);
+                                BlockPrefabCreate = PhotonNetwork.Instantiate(BlockZaborPrefab.name, BlockZabor.transform.position, BlockZabor.transform.rotation, 0);
                             }
 
                             if (ObscuredPrefs.GetInt("GoGame") == 1)

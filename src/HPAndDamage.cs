@@ -70,7 +70,7 @@ public class HPAndDamage : Photon.MonoBehaviour {
 						{
 							other2D.gameObject.GetComponent<HP>()._HP -= 2;
 						}
-						if (PlayerPrefs.GetString("MyNameClan") == string.Empty)
+						else if (PlayerPrefs.GetString("MyNameClan") == string.Empty)
 						{
 							other2D.gameObject.GetComponent<HP>()._HP -= 2;
 						}

@@ -45,7 +45,7 @@ public class IIPets : Photon.MonoBehaviour
             {
                 target = new Vector3( UnityEngine.Random.Range(-67, 38), UnityEngine.Random.Range(-47, 14), 0 );
 
-                tmnew = UnityEngine.Random.Range(2, 3);
+                tmnew = UnityEngine.Random.Range(2f, 3f);
 
                 tm = 0;
             }

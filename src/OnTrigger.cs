@@ -300,13 +300,7 @@ public class OnTrigger : Photon.MonoBehaviour
                                         _ControllerHero.Player.GetComponent<PhotonView>().owner, 2);
                                     ObscuredPrefs.SetInt("ScoreP", ObscuredPrefs.GetInt("ScoreP") + 10);
                                 }
-                                // The latch is set only while the zombie still had HP. Once Hp
-                                // reaches 0 or below, later steps in the same swing keep
-                                // subtracting.
-                                if (other2D.gameObject.GetComponent<HPAndDamageZOMBIE>().Hp > 0)
-                                {
-                                    OneUdar = 1;
-                                }
+                                OneUdar = 1;
 
                                 other2D.gameObject.GetComponent<HPAndDamageZOMBIE>().Hp -= 1;
                             }
@@ -328,9 +322,8 @@ public class OnTrigger : Photon.MonoBehaviour
                                 other2D.gameObject.GetComponent<HPAndDamage>().Hp -= 1;
 
                                 // Checked after the decrement, so the 90–100 food reward (Range
-                                // max is exclusive) comes on the hit that takes Hp to 0 or below.
-                                // It repeats on later swings while Hp stays at 0 or below.
-                                if (other2D.gameObject.GetComponent<HPAndDamage>().Hp <= 0)
+                                // max is exclusive) comes once, on the hit that takes Hp to 0.
+                                if (other2D.gameObject.GetComponent<HPAndDamage>().Hp == 0)
                                 {
                                     GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerResourse>().food +=
                                         UnityEngine.Random.Range(90, 101);

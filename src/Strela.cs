@@ -44,14 +44,12 @@ public class Strela : MonoBehaviour
 
         tm += Time.deltaTime;
 
-        // After 1.5 seconds an effect is spawned over the network every frame until the owner's
-        // destroy takes effect. Non-owners spawn effects too.
+        // After 1.5 seconds the owner spawns an effect over the network and destroys the arrow.
         if(tm > 1.5f)
         {
-            PhotonNetwork.Instantiate(PrefabParticle.name, transform.position, (PrefabParticle.transform.rotation), 0);
-
             if (gameObject.GetComponent<PhotonView>().isMine)
             {
+                PhotonNetwork.Instantiate(PrefabParticle.name, transform.position, (PrefabParticle.transform.rotation), 0);
                 PhotonNetwork.Destroy(gameObject);
             }
         }
@@ -87,14 +85,15 @@ public class Strela : MonoBehaviour
             }
         }
 
-        if (other2D.gameObject.tag == "Zombie")
+        // Only the arrow owner's client hurts the zombie, as only the swinger's does for the axe.
+        if (other2D.gameObject.tag == "Zombie" && gameObject.GetComponent<PhotonView>().isMine)
         {
             // Range(2, 3) with ints always returns 2.
             int Dmg = UnityEngine.Random.Range(2, 3);
 
-            // Gold is predicted from the local HP copy. This branch runs on every client, not only
-            // the owner, and bot arrows count too.
-            if (other2D.gameObject.GetComponent<HPAndDamageZOMBIE>().Hp - Dmg <= 0)
+            // Gold is predicted from the local HP copy, and goes to the player who shot, not for a
+            // bot's arrow.
+            if (IsBotStrela == false && other2D.gameObject.GetComponent<HPAndDamageZOMBIE>().Hp - Dmg <= 0)
             {
                 _ControllerHero.Player.GetComponent<PhotonView>().RPC("OnRPCGold",
                     _ControllerHero.Player.GetComponent<PhotonView>().owner, 2);
@@ -121,23 +120,24 @@ public class Strela : MonoBehaviour
                     {
                         // While armor is above 0 it absorbs the whole hit, even when the roll
                         // exceeds the remaining armor. HP is hit only once armor is 0 or below.
-                        // Integer Range excludes the maximum, so Strela1 rolls 5–8.
-                        if (other2D.gameObject.GetComponent<HP>().Armor > 0)
+                        // Integer Range excludes the maximum, so Strela1 rolls 5–8. Only the hit
+                        // player's own client rolls and applies it; his sync carries it to the others.
+                        if (other2D.gameObject.GetComponent<PhotonView>().isMine)
                         {
-                            other2D.gameObject.GetComponent<HP>().Armor -= UnityEngine.Random.Range(5, 9);
+                            if (other2D.gameObject.GetComponent<HP>().Armor > 0)
+                            {
+                                other2D.gameObject.GetComponent<HP>().Armor -= UnityEngine.Random.Range(5, 9);
+                            }
+                            else
+                            {
+                                other2D.gameObject.GetComponent<HP>().Armor = 0;
+                                other2D.gameObject.GetComponent<HP>()._HP -= UnityEngine.Random.Range(5, 9);
+                            }
                         }
-                        else
-                        {
-                            other2D.gameObject.GetComponent<HP>().Armor = 0;
-                            other2D.gameObject.GetComponent<HP>()._HP -= UnityEngine.Random.Range(5, 9);
-                        }
-
-                        // Spawned here before the ownership check, so each client that sees the
-                        // hit spawns an effect.
-                        PhotonNetwork.Instantiate(PrefabParticle.name, transform.position, (PrefabParticle.transform.rotation), 0);
 
                         if (gameObject.GetComponent<PhotonView>().isMine == true)
                         {
+                            PhotonNetwork.Instantiate(PrefabParticle.name, transform.position, (PrefabParticle.transform.rotation), 0);
                             PhotonNetwork.Destroy(gameObject);
                         }
                     }
@@ -145,20 +145,22 @@ public class Strela : MonoBehaviour
                     // Strela2 rolls 9–14, and armor absorbs it the same way.
                     if (gameObject.tag == "Strela2")
                     {
-                        if (other2D.gameObject.GetComponent<HP>().Armor > 0)
+                        if (other2D.gameObject.GetComponent<PhotonView>().isMine)
                         {
-                            other2D.gameObject.GetComponent<HP>().Armor -= UnityEngine.Random.Range(9, 15);
+                            if (other2D.gameObject.GetComponent<HP>().Armor > 0)
+                            {
+                                other2D.gameObject.GetComponent<HP>().Armor -= UnityEngine.Random.Range(9, 15);
+                            }
+                            else
+                            {
+                                other2D.gameObject.GetComponent<HP>().Armor = 0;
+                                other2D.gameObject.GetComponent<HP>()._HP -= UnityEngine.Random.Range(9, 15);
+                            }
                         }
-                        else
-                        {
-                            other2D.gameObject.GetComponent<HP>().Armor = 0;
-                            other2D.gameObject.GetComponent<HP>()._HP -= UnityEngine.Random.Range(9, 15);
-                        }
-
-                        PhotonNetwork.Instantiate(PrefabParticle.name, transform.position, (PrefabParticle.transform.rotation), 0);
 
                         if (gameObject.GetComponent<PhotonView>().isMine == true)
                         {
+                            PhotonNetwork.Instantiate(PrefabParticle.name, transform.position, (PrefabParticle.transform.rotation), 0);
                             PhotonNetwork.Destroy(gameObject);
                         }
                     }
@@ -166,14 +168,17 @@ public class Strela : MonoBehaviour
                     // bullet1 rolls 14–17. Its effect is spawned only by the owner.
                     if (gameObject.tag == "bullet1")
                     {
-                        if (other2D.gameObject.GetComponent<HP>().Armor > 0)
+                        if (other2D.gameObject.GetComponent<PhotonView>().isMine)
                         {
-                            other2D.gameObject.GetComponent<HP>().Armor -= UnityEngine.Random.Range(14, 18);
-                        }
-                        else
-                        {
-                            other2D.gameObject.GetComponent<HP>().Armor = 0;
-                            other2D.gameObject.GetComponent<HP>()._HP -= UnityEngine.Random.Range(14, 18);
+                            if (other2D.gameObject.GetComponent<HP>().Armor > 0)
+                            {
+                                other2D.gameObject.GetComponent<HP>().Armor -= UnityEngine.Random.Range(14, 18);
+                            }
+                            else
+                            {
+                                other2D.gameObject.GetComponent<HP>().Armor = 0;
+                                other2D.gameObject.GetComponent<HP>()._HP -= UnityEngine.Random.Range(14, 18);
+                            }
                         }
 
                         if (gameObject.GetComponent<PhotonView>().isMine == true)
@@ -188,14 +193,17 @@ public class Strela : MonoBehaviour
             // Bot arrows ignore IDowner and hit any player.
             if (IsBotStrela == true)
             {
-                if (other2D.gameObject.GetComponent<HP>().Armor > 0)
+                if (other2D.gameObject.GetComponent<PhotonView>().isMine)
                 {
-                    other2D.gameObject.GetComponent<HP>().Armor -= UnityEngine.Random.Range(5, 9);
-                }
-                else
-                {
-                    other2D.gameObject.GetComponent<HP>().Armor = 0;
-                    other2D.gameObject.GetComponent<HP>()._HP -= UnityEngine.Random.Range(5, 9);
+                    if (other2D.gameObject.GetComponent<HP>().Armor > 0)
+                    {
+                        other2D.gameObject.GetComponent<HP>().Armor -= UnityEngine.Random.Range(5, 9);
+                    }
+                    else
+                    {
+                        other2D.gameObject.GetComponent<HP>().Armor = 0;
+                        other2D.gameObject.GetComponent<HP>()._HP -= UnityEngine.Random.Range(5, 9);
+                    }
                 }
 
                 if (gameObject.GetComponent<PhotonView>().isMine == true)

@@ -41,7 +41,8 @@ public class Tower : Photon.MonoBehaviour {
                 // fill faster.
                 if (tm > 2.5)
                 {
-                    if (GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Player.GetComponent<PhotonView>().ownerId != gameObject.GetComponent<Tower>().IDowner)
+                    // Only the tower owner's client fires, so each volley is shot once.
+                    if (GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Player.GetComponent<PhotonView>().ownerId == gameObject.GetComponent<Tower>().IDowner)
                     {
                         OnSpawnStrel(GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Player.GetComponent<PhotonView>().ownerId);
                     }
@@ -57,7 +58,10 @@ public class Tower : Photon.MonoBehaviour {
                 tm += Time.deltaTime;
                 if (tm > 2.5)
                 {
-                    OnSpawnStrel(GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Player.GetComponent<PhotonView>().ownerId);
+                    if (GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Player.GetComponent<PhotonView>().ownerId == gameObject.GetComponent<Tower>().IDowner)
+                    {
+                        OnSpawnStrel(GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Player.GetComponent<PhotonView>().ownerId);
+                    }
                     tm = 0;
                 }
             
@@ -69,11 +73,15 @@ public class Tower : Photon.MonoBehaviour {
 
         
             // Each arrow is created through the network, so it shows on all clients and is owned
-            // by the client calling this.
+            // by the client calling this. Each passes the player whose view owner is ownerID.
             GameObject Strela = PhotonNetwork.Instantiate(StrelaPrefab.name, spawnstrel1.transform.position, spawnstrel1.transform.rotation, 0);
             GameObject Strela2 = PhotonNetwork.Instantiate(StrelaPrefab.name, spawnstrel2.transform.position, spawnstrel2.transform.rotation, 0);
             GameObject Strela3 = PhotonNetwork.Instantiate(StrelaPrefab.name, spawnstrel3.transform.position, spawnstrel3.transform.rotation, 0);
             GameObject Strela4 = PhotonNetwork.Instantiate(StrelaPrefab.name, spawnstrel4.transform.position, spawnstrel4.transform.rotation, 0);
+            Strela.GetComponent<Strela>().IDowner = ownerID;
+            Strela2.GetComponent<Strela>().IDowner = ownerID;
+            Strela3.GetComponent<Strela>().IDowner = ownerID;
+            Strela4.GetComponent<Strela>().IDowner = ownerID;
     }
     void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
     {

@@ -22,7 +22,7 @@ public class Zabor : MonoBehaviour
     {
         if(other2D.gameObject.tag == "BlockItems" && other2D.gameObject.GetInstanceID() != MyParentBlock.GetInstanceID())
         {
-            transform.rotation = Quaternion.LookRotation(other2D.gameObject.transform.position - transform.position);
+            transform.rotation = Quaternion.LookRotation(Vector3.forward, other2D.gameObject.transform.position - transform.position);
             EnableBlock.SetActive(true);
             Destroy(GetComponent<CircleCollider2D>());
             Destroy(GetComponent<Zabor>());

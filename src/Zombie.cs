@@ -85,6 +85,11 @@ public class Zombie : MonoBehaviour
             return;
         }
 
+        if (typeMode == TypeMode.Chase && (Target == null || !Target.activeSelf))
+        {
+            typeMode = TypeMode.Patrol;
+        }
+
         if (typeMode == TypeMode.Chase && Target != null && Target.activeSelf)
         {
             if (Vector2.Distance(transform.position, Target.transform.position) > 0.75f)
@@ -183,7 +188,8 @@ public class Zombie : MonoBehaviour
 
     public void OnHPdest()
     {
-        itemOb.gameObject.GetComponent<HPAndDamage>().Hp -= 40;
+        if (itemOb != null)
+            itemOb.gameObject.GetComponent<HPAndDamage>().Hp -= 40;
         itemOb = null;
     }
 }

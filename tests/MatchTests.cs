@@ -292,6 +292,7 @@ public class MatchTests
         hero.OnUse();
         hero.OnUse();
         Assert.Single(GameObject.FindGameObjectsWithTag("bullet1"));
+        Assert.DoesNotContain(PhotonCloud.Sent, r => r.Method == "SpawnBullet1");
         Assert.Equal(3, res.stone);
         Engine.Run(0.9f);
         hero.OnUse();

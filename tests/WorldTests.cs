@@ -48,6 +48,14 @@ public class WorldTests
 
     static int Arrows() { return GameObject.FindGameObjectsWithTag("Strela1").Length; }
 
+    // The effects spawned since the last count.
+    static int Effects()
+    {
+        int n = 0;
+        for (GameObject effect; (effect = GameObject.Find("Effect")) != null; n++) effect.name = "Seen";
+        return n;
+    }
+
     static int Zombies() { return GameObject.FindGameObjectsWithTag("Zombie").Length; }
 
     [Fact]
@@ -130,6 +138,15 @@ public class WorldTests
         float left = hp._HP;
         Game.Trigger(own, Play.Player);
         Assert.Equal(left, hp._HP);
+        // Bob's own client rolls and applies what my arrow does to him; his sync brings it here.
+        HP his = bob.GetComponent<HP>();
+        (float, int) before = (his._HP, his.Armor);
+        Game.Trigger(PhotonNetwork.Instantiate("Strela2", new Vector3(0, 0, 0), Quaternion.identity, 0), bob);
+        Assert.Equal(before, (his._HP, his.Armor));
+        // Only the owner of an arrow that has flown its 1.5 s spawns its effect, once.
+        Effects();
+        Engine.Run(2);
+        Assert.Equal(1, Effects());
         Play.NoErrors();
     }
 
@@ -216,8 +233,12 @@ public class WorldTests
             Game.Collide(spikes, Play.Player, "OnCollisionStay2D");
         }
         Assert.Equal(mine - 2, Play.Hp._HP);
+        ObscuredPrefs.SetString("MyNameClan", "");
+        Game.Collide(spikes, Play.Player, "OnCollisionStay2D");
+        Assert.Equal(mine - 4, Play.Hp._HP);
 
-        // A tower shoots four arrows each 2.5 s at bots and other players in range, never at its owner.
+        // A tower shoots four arrows each 2.5 s at bots and other players in range, never at its owner; only its owner's
+        // client shoots, and its arrows pass him by.
         GameObject top = Place("Tower", "Tower").transform.GetChild(0).gameObject;
         Assert.Equal(PhotonCloud.Local.ID, top.GetComponent<Tower>().IDowner);
         Stay(top, Play.Player, 3);
@@ -227,16 +248,26 @@ public class WorldTests
         Assert.Equal(0, Arrows());
         Stay(top, bot, 0.2f);
         Assert.Equal(4, Arrows());
+        (float, int) me = (Play.Hp._HP, Play.Hp.Armor);
+        foreach (GameObject arrow in GameObject.FindGameObjectsWithTag("Strela1")) Game.Trigger(arrow, Play.Player);
+        Assert.Equal(me, (Play.Hp._HP, Play.Hp.Armor));
+        Engine.Run(2);
+        Stay(top, bob, 2.6f);
+        Assert.Equal(4, Arrows());
         Engine.Run(2);
         GameObject his = PhotonCloud.InstantiateAs(b, "TowerBlock", new Vector3(0, 0, 0), Quaternion.identity).transform.GetChild(0).gameObject;
         PhotonCloud.Deserialize(his.GetComponent<PhotonView>(), new object[] { b.ID });
-        Stay(his, Play.Player, 2.4f);
+        Stay(his, Play.Player, 2.6f);
+        Stay(his, bot, 2.6f);
         Assert.Equal(0, Arrows());
-        Stay(his, Play.Player, 0.2f);
-        Assert.Equal(4, Arrows());
 
-        // A wall piece joins a neighbouring block, not its own.
-        GameObject joint = Place("Zabor").transform.GetChild(0).gameObject;
+        // A wall piece stands as its preview is turned, and joins a neighbouring block, not its own, turning about Z.
+        Play.Hero.rotateJoy.stick = new Vector2(1, 0);
+        Engine.Run(1);
+        GameObject fence = Place("Zabor");
+        Assert.True(Quaternion.Angle(Play.Res.BlockZabor.transform.rotation, Quaternion.identity) > 45);
+        Assert.True(Quaternion.Angle(Play.Res.BlockZabor.transform.rotation, fence.transform.rotation) < 1);
+        GameObject joint = fence.transform.GetChild(0).gameObject;
         Zabor wall = joint.GetComponent<Zabor>();
         Game.Trigger(joint, wall.MyParentBlock, "OnTriggerStay2D");
         Assert.False(wall.EnableBlock.activeSelf);
@@ -244,6 +275,7 @@ public class WorldTests
         Engine.Frame();
         Assert.True(wall.EnableBlock.activeSelf);
         Assert.True(joint.GetComponent<Zabor>() == null);
+        Assert.True(Quaternion.Angle(joint.transform.rotation, Quaternion.LookRotation(Vector3.forward, star.transform.position - joint.transform.position)) < 1);
         Play.NoErrors();
     }
 
@@ -348,6 +380,29 @@ public class WorldTests
         GameObject bob = Play.Other("Bob", new Vector3(0, 0, 0));
         Engine.Frame();
         Assert.Contains(PhotonCloud.Sent, r => r.Method == "checkN" && r.Target.NickName == "Bob" && (int)r.Args[0] == 1);
+
+        // Only the shooter's client hurts a zombie with an arrow, and a bot's arrow pays no one; a swing that stays in
+        // a zombie killed in the same frame scores once.
+        hero._Animator.Play("UdarNo");
+        Engine.Frame();
+        hero._Animator.Play("UdarYes");
+        Engine.Frame();
+        PhotonCloud.Sent.Clear();
+        body = hero.Zombie2.transform.GetChild(0).gameObject;
+        HPAndDamageZOMBIE zombie = body.GetComponent<HPAndDamageZOMBIE>();
+        zombie.Hp = 2;
+        Game.Trigger(PhotonCloud.InstantiateAs(bob.GetComponent<PhotonView>().owner, "Strela", new Vector3(50, 50, 0), Quaternion.identity), body);
+        Assert.Equal(2, zombie.Hp);
+        GameObject botArrow = PhotonNetwork.Instantiate("Strela", new Vector3(50, 50, 0), Quaternion.identity, 0);
+        botArrow.GetComponent<Strela>().IsBotStrela = true;
+        Game.Trigger(botArrow, body);
+        Assert.Equal(0, zombie.Hp);
+        Assert.DoesNotContain(PhotonCloud.Sent, r => r.Method == "OnRPCGold");
+        Game.Trigger(res.Axe1, body);
+        Game.Trigger(res.Axe1, body, "OnTriggerStay2D");
+        Game.Trigger(res.Axe1, body, "OnTriggerStay2D");
+        Assert.Equal(20, PlayerPrefs.GetInt("ScoreP"));
+        Assert.Single(PhotonCloud.Sent, r => r.Method == "OnRPCGold");
         hero.TimeNight = 150;
         Engine.Frame();
         Assert.Equal(0, hero.ModeTime);
@@ -436,11 +491,13 @@ public class WorldTests
         Engine.Frame();
         Assert.Equal(BotScript.Mode.GoChase, bot.mode);
         Assert.True(bot.OB_Bow.activeSelf);
+        Assert.Equal(1, bot.Bow);
         Engine.Run(1);
         Assert.Contains(GameObject.FindGameObjectsWithTag("Strela1"), a => a.GetComponent<Strela>().IsBotStrela);
         Play.Player.transform.position = bot.transform.position + new Vector3(1, 0, 0);
         Engine.Frame();
         Assert.True(bot.Axe1.activeSelf);
+        Assert.Equal(0, bot.Bow);
         Play.Hp.Armor = 0;
         float hp = Play.Hp._HP;
         Game.Trigger(bot.Axe1, Play.Player);
