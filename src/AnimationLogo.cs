@@ -14,7 +14,7 @@ public class AnimationLogo : MonoBehaviour
     {
         if(!_Animation.isPlaying == true)
         {
-            SceneManager.LoadScene("MenuMoo");
+            SceneManager.LoadScene(WorkerMenu.SceneNameMenu);
         }
     }
 }
