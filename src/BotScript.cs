@@ -120,7 +120,7 @@ public class BotScript : Photon.MonoBehaviour
     {
 
         // Gives 0 or 1, an even choice between stone and mill.
-        int rtyy = Random.Range(0, 2);
+        int building = Random.Range(0, 2);
 
   
             if (mode == Mode.GoResWalk)
@@ -133,7 +133,7 @@ public class BotScript : Photon.MonoBehaviour
                 OB_Bow.SetActive(false);
                 Hands.SetActive(true);
 
-                if (rtyy == 0)
+                if (building == 0)
                 {
                     BlockStone.SetActive(true);
 
@@ -141,7 +141,7 @@ public class BotScript : Photon.MonoBehaviour
            
                 }
 
-                if (rtyy == 1)
+                if (building == 1)
                 {
                     if (IsBlockedMelnic == false)
                     {
@@ -413,11 +413,11 @@ public class BotScript : Photon.MonoBehaviour
                     Bow = 0;
 
                     // Gives 0, 1 or 2 for wood, stone or food.
-                    int rty = Random.Range(0, 3);
+                    int resource = Random.Range(0, 3);
 
                    
 
-                    if (rty == 0)
+                    if (resource == 0)
                     {
                         LastTag = "Wood";
                         // Nearest-object search. It starts from any object with the tag and keeps
@@ -431,7 +431,7 @@ public class BotScript : Photon.MonoBehaviour
 
                         }
                     }
-                    if (rty == 1)
+                    if (resource == 1)
                     {
                         LastTag = "Stone";
                         TargetRes = GameObject.FindGameObjectWithTag("Stone");
@@ -443,7 +443,7 @@ public class BotScript : Photon.MonoBehaviour
                         }
                     }
 
-                    if (rty == 2)
+                    if (resource == 2)
                     {
                         LastTag = "Food";
                         TargetRes = GameObject.FindGameObjectWithTag("Food");
@@ -744,26 +744,26 @@ public class BotScript : Photon.MonoBehaviour
         // Picks a resource type different from the last one.
         string LastTags = LastTag;
 
-        int rty = -1;
+        int resource = -1;
 
        // The loop always runs at least once, because LastTags starts equal to LastTag. It exits on
-       // the first roll that changes the tag, which leaves rty at 0 to 2.
+       // the first roll that changes the tag, which leaves resource at 0 to 2.
        while ( LastTags == LastTag)
         {
-            rty = Random.Range(0, 3);
+            resource = Random.Range(0, 3);
 
-            if (rty == 0)
+            if (resource == 0)
             {
                 LastTag = "Wood";
                
             }
-            if (rty == 1)
+            if (resource == 1)
             {
                 LastTag = "Stone";
               
             }
 
-            if (rty == 2)
+            if (resource == 2)
             {
                 LastTag = "Food";
                
@@ -773,7 +773,7 @@ public class BotScript : Photon.MonoBehaviour
 
         // Same nearest-object search as in GoResSelect, with the same need for at least one object
         // with the tag.
-        if (rty == 0)
+        if (resource == 0)
         {
             LastTag = "Wood";
             TargetRes = GameObject.FindGameObjectWithTag("Wood");
@@ -784,7 +784,7 @@ public class BotScript : Photon.MonoBehaviour
 
             }
         }
-        if (rty == 1)
+        if (resource == 1)
         {
             LastTag = "Stone";
             TargetRes = GameObject.FindGameObjectWithTag("Stone");
@@ -796,7 +796,7 @@ public class BotScript : Photon.MonoBehaviour
             }
         }
 
-        if (rty == 2)
+        if (resource == 2)
         {
             LastTag = "Food";
             TargetRes = GameObject.FindGameObjectWithTag("Food");

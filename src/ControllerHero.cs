@@ -138,17 +138,17 @@ public class ControllerHero : Photon.MonoBehaviour
         // loading image is shown during the sweep.
         foreach(GameObject Object in GameObject.FindGameObjectsWithTag("BlockItems"))
         {
-            int A = 0;
+            int owned = 0;
                
             foreach(GameObject PL in GameObject.FindGameObjectsWithTag("PlayerGame"))
             {
                 if(Object.GetComponent<PhotonView>().name == PL.GetComponent<PhotonView>().name)
                 {
-                    A = 1;
+                    owned = 1;
                     break;
                 }
             }
-            if(A == 0)
+            if(owned == 0)
             {
                 Destroy(Object);
             }

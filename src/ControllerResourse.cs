@@ -1565,7 +1565,7 @@ public class ControllerResourse : Photon.MonoBehaviour
 
         if (GetComponent<ControllerHero>().BowInt == 0)
         {
-            int num = 0;
+            int keepPreview = 0;
             if (ModeItem == 1)
             {
                 if (VibItem == "Apple")
@@ -2106,13 +2106,13 @@ public class ControllerResourse : Photon.MonoBehaviour
                         }
                         else
                         {
-                            num = 1;
+                            keepPreview = 1;
                         }
                     }
                 }
             }
 
-            if (num == 0)
+            if (keepPreview == 0)
             {
                 BlockPechenko.SetActive(false);
                 BlockApple.SetActive(false);

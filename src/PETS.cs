@@ -16,17 +16,17 @@ public class PETS : Photon.MonoBehaviour
     void Start ()
     {
         // Range(0, 3) with ints returns 0, 1 or 2. This assumes all three pets start inactive.
-        int num = UnityEngine.Random.Range(0, 3);
+        int pet = UnityEngine.Random.Range(0, 3);
 
-        if (num == 0)
+        if (pet == 0)
         {
             Pet1.SetActive(true);
         }
-        if (num == 1)
+        if (pet == 1)
         {
             Pet2.SetActive(true);
         }
-        if (num == 2)
+        if (pet == 2)
         {
             Pet3.SetActive(true);
         }

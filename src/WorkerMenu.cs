@@ -267,18 +267,18 @@ public class WorkerMenu : MonoBehaviour, IRewardedVideoAdListener
         Debug.Log("OnCreatedRoom");
         if (PlayerPrefs.GetInt("Tutorials") == 1)
         {
-            int num = UnityEngine.Random.Range(0, 3);
-            if (num == 0)
+            int map = UnityEngine.Random.Range(0, 3);
+            if (map == 0)
             {
                 PhotonNetwork.LoadLevel(SceneNameGame);
             }
 
-            if (num == 1)
+            if (map == 1)
             {
                 PhotonNetwork.LoadLevel(SceneNameGame2);
             }
 
-            if (num == 2)
+            if (map == 2)
             {
                 PhotonNetwork.LoadLevel(SceneNameGame3);
             }
@@ -306,8 +306,8 @@ public class WorkerMenu : MonoBehaviour, IRewardedVideoAdListener
     {
         if (nm == 0)
         {
-            string text = TextInput.text;
-            if (string.IsNullOrEmpty(text) || text.Substring(0, 1) == " ")
+            string nick = TextInput.text;
+            if (string.IsNullOrEmpty(nick) || nick.Substring(0, 1) == " ")
             {
                 PhotonNetwork.playerName = "Guest" + UnityEngine.Random.Range(1, 9999);
                 ObscuredPrefs.SetString("NickName", PhotonNetwork.playerName);
@@ -320,8 +320,8 @@ public class WorkerMenu : MonoBehaviour, IRewardedVideoAdListener
 
             if (ObscuredPrefs.GetInt("ADS") == 0)
             {
-                int num = UnityEngine.Random.Range(0, 3);
-                if (num == 2)
+                int roll = UnityEngine.Random.Range(0, 3);
+                if (roll == 2)
                 {
                     Appodeal.show(Appodeal.INTERSTITIAL);
                 }

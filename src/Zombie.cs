@@ -48,9 +48,9 @@ public class Zombie : MonoBehaviour
             if (Target != null)
             {
                 transform.position += transform.up * SpeedMoveZombie * Time.deltaTime;
-                Vector3 vector = Target.transform.position - transform.position;
+                Vector3 toTarget = Target.transform.position - transform.position;
                 transform.rotation = Quaternion.Slerp(transform.rotation,
-                    Quaternion.LookRotation(Vector3.forward, vector),
+                    Quaternion.LookRotation(Vector3.forward, toTarget),
                     3f * Time.deltaTime);
                 transform.rotation = Quaternion.Euler(0f, 0f, transform.eulerAngles.z);
                 transform.position = new Vector3(transform.position.x, transform.position.y, 0f);
@@ -95,9 +95,9 @@ public class Zombie : MonoBehaviour
             if (Vector2.Distance(transform.position, Target.transform.position) > 0.75f)
             {
                 transform.position += transform.up * SpeedMoveZombie * Time.deltaTime;
-                Vector3 vector2 = Target.transform.position - transform.position;
+                Vector3 toTarget = Target.transform.position - transform.position;
                 transform.rotation = Quaternion.Slerp(transform.rotation,
-                    Quaternion.LookRotation(Vector3.forward, vector2),
+                    Quaternion.LookRotation(Vector3.forward, toTarget),
                     3f * Time.deltaTime);
                 transform.rotation = Quaternion.Euler(0f, 0f, transform.eulerAngles.z);
                 transform.position = new Vector3(transform.position.x, transform.position.y, 0f);
@@ -129,9 +129,9 @@ public class Zombie : MonoBehaviour
 
             if (Vector2.Distance(transform.position, point) > 0.75f)
             {
-                Vector3 vector3 = point - transform.position;
+                Vector3 toPoint = point - transform.position;
                 transform.rotation = Quaternion.Slerp(transform.rotation,
-                    Quaternion.LookRotation(Vector3.forward, vector3),
+                    Quaternion.LookRotation(Vector3.forward, toPoint),
                     3f * Time.deltaTime);
                 transform.position += transform.up * SpeedMoveZombie * Time.deltaTime;
                 transform.position = new Vector3(transform.position.x, transform.position.y, 0f);
@@ -145,16 +145,16 @@ public class Zombie : MonoBehaviour
 
     public void OnGetTarget()
     {
-        int num = GameObject.FindGameObjectsWithTag("PlayerGame").Length;
-        num++;
-        int num2 = 0;
-        int num3 = Random.Range(1, num);
-        foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("PlayerGame"))
+        int count = GameObject.FindGameObjectsWithTag("PlayerGame").Length;
+        count++;
+        int index = 0;
+        int pick = Random.Range(1, count);
+        foreach (GameObject player in GameObject.FindGameObjectsWithTag("PlayerGame"))
         {
-            num2++;
-            if (num2 == num3)
+            index++;
+            if (index == pick)
             {
-                Target = gameObject;
+                Target = player;
                 break;
             }
         }
